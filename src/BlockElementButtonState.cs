@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum BlockElementButtonState {
+	UP		= 0,
+	DOWN	= 1,
+}

@@ -1,0 +1,4 @@
+public enum BoardType {
+	RANDOM		= 0,
+	PREDEFINED	= 1
+}

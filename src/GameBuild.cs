@@ -1,0 +1,5 @@
+public enum GameBuild {
+	Debug	 = 0,
+	Testing	 = 1,
+	Release	 = 2,
+}

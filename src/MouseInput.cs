@@ -1,0 +1,15 @@
+public static class MouseInput 
+{
+	public const string BUTTON_DOWN_LEFT = "MOUSE_DOWN_LEFT";
+	public const string BUTTON_UP_LEFT = "MOUSE_UP_LEFT";
+	public const string BUTTON_CLICK_LEFT = "MOUSE_CLICK_LEFT";
+	public const string BUTTON_MOVE_LEFT = "MOUSE_LEFT_BUTTON_MOVE";
+
+	public const string BUTTON_DOWN_RIGHT = "MOUSE_DOWN_RIGHT";
+	public const string BUTTON_UP_RIGHT = "MOUSE_UP_RIGHT";
+	public const string BUTTON_CLICK_RIGHT = "MOUSE_CLICK_RIGHT";
+	public const string BUTTON_MOVE_RIGHT = "MOUSE_RIGHT_BUTTON_MOVE";
+
+	public static string[] MOUSE_INPUT_LIST = {BUTTON_DOWN_LEFT, BUTTON_UP_LEFT, BUTTON_CLICK_LEFT, BUTTON_MOVE_LEFT,
+		BUTTON_DOWN_RIGHT, BUTTON_UP_RIGHT, BUTTON_CLICK_RIGHT, BUTTON_MOVE_RIGHT};
+}

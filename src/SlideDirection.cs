@@ -1,0 +1,4 @@
+public enum SlideDirection {
+	Vertical	= 0,
+	Horizontal	= 1
+}

@@ -1,0 +1,6 @@
+public enum UISchemeType {
+	DarkScheme		= 0,
+	LightScheme		= 1,
+	CustomScheme1	= 2,
+	CustomScheme2	= 3,
+}
