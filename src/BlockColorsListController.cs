@@ -39,6 +39,16 @@ public class BlockColorsListController : MonoBehaviour
 
                 Vector2 pos = new Vector2(j, i);
                 var color = colorsList[index];
+
+                GameObject newObject = Instantiate(blockColorObject);
+                newObject.SetActive(true);
+                newObject.transform.SetParent(transform);
+                newObject.transform.localPosition = pos;
+                newObject.transform.localScale = scale;
+
+                BlockColorObjectController objectController = newObject.GetComponent<BlockColorObjectController>();
+                objectController.SetData(color);
+                objectsList.Add(objectController);
             }
         }
     }

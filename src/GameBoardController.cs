@@ -397,7 +397,7 @@ public class GameBoardController : MonoBehaviour
 		foreach (BlockElementController elementController in elementsList)
 		{
 			BlockData data = elementController.GetData();
-			if (data.type == BlockType.COLOR && data.level != 0)
+			if (data.type == BlockType.STANDARD && data.level != 0)
 			{
 				levelsTotal += data.level;
 				elementsTotal += 1;
@@ -424,7 +424,7 @@ public class GameBoardController : MonoBehaviour
 		foreach (BlockElementController elementController in elementsList)
 		{
 			BlockData data = elementController.GetData();
-			if (data.type == BlockType.COLOR && data.level != 0 && levelsList.IndexOf(data.level) == -1)
+			if (data.type == BlockType.STANDARD && data.level != 0 && levelsList.IndexOf(data.level) == -1)
 			{
 				levelsTotal += data.level;
 				levelsList.Add(data.level);
@@ -480,7 +480,7 @@ public class GameBoardController : MonoBehaviour
 		{
 			if (elementController.GetData().position.x >= 1 && elementController.GetData().position.x <= columns && elementController.GetData().position.y >= 1 && elementController.GetData().position.y <= rows)
 			{
-				if (elementController.GetData().type == BlockType.COLOR && elementController.GetData().GetBlockedLinksData().GetBlockedLinksCount() == blockedLinksCount)
+				if (elementController.GetData().type == BlockType.STANDARD && elementController.GetData().GetBlockedLinksData().GetBlockedLinksCount() == blockedLinksCount)
 				{
 					list.Add(elementController.GetData());
 				}
@@ -804,7 +804,7 @@ public class GameBoardController : MonoBehaviour
 		{
 			BlockData tempData = PipeLineController.GetCopyOfCurrentBlockData();
 
-			if (tempData.type == BlockType.COLOR || tempData.type == BlockType.BOMB)
+			if (tempData.type == BlockType.STANDARD || tempData.type == BlockType.BOMB)
 			{
 				int blockLevel = tempData.level;
 				bool freeSpotFound = false;

@@ -330,7 +330,7 @@ public class GameManager : MonoBehaviour
             (saveGameDataLoaded && !GameModel.gameSession.IsEmpty()))
 		{
 			//saved data exists, load that; same for web because of Init limitation
-			bool continueGameLoaded = Application.platform == RuntimePlatform.WebGLPlayer &&
+			bool continueGameLoaded = GameModel.gameModeData.mode == GameMode.CHALLENGE ||
 			                          (saveGameDataLoaded && !GameModel.gameSession.IsEmpty());
 			
 			StartCoroutine(ShowGameUICoroutine(!continueGameLoaded, startingLevel));

@@ -197,6 +197,10 @@ public class MenuUIManager : MonoBehaviour {
     private IEnumerator LoadGameDataCoroutine() {
         yield return null;
 
+        if (!ColorsModel.colorsLoaded)
+            ColorsModel.Init();
+        ChallengesModel.ReadChallenges();
+
         classicSession = GameModel.GetPlayerData().classicGameSessionData;
         timeTrialSession = GameModel.GetPlayerData().timeTrialGameSessionData;
 

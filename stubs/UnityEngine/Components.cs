@@ -91,6 +91,36 @@ namespace UnityEngine
 		}
 	}
 
+	public class Collider : Behaviour
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider { get; internal set; }
+	}
+
+	public static class Physics
+	{
+		// A ray along the camera's axis hits the enabled 3D box that holds its x and y, nearest first.
+		public static bool Raycast(Ray ray, out RaycastHit hit)
+		{
+			Collider found = Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>())
+				.Where(c => c.enabled && Holds(c, ray.origin)).OrderBy(c => c.transform.position.z).FirstOrDefault();
+			hit = new RaycastHit { collider = found };
+			return found != null;
+		}
+
+		static bool Holds(Collider c, Vector3 point)
+		{
+			Vector3 scale = c.transform.lossyScale;
+			Vector3 middle = c.transform.position + Vector3.Scale(scale, c.center);
+			return Math.Abs(point.x - middle.x) <= Math.Abs(c.size.x * scale.x) / 2f && Math.Abs(point.y - middle.y) <= Math.Abs(c.size.y * scale.y) / 2f;
+		}
+	}
+
 	public class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5f;
