@@ -27,6 +27,18 @@ namespace UnityEngineHost
 			finally { Engine.buildingPrefab = false; }
 		}
 
+		// Destroys every live object and starts the clock again; registered scenes and prefabs stay.
+		public static void Reset()
+		{
+			foreach (GameObject go in Engine.objects.ToArray())
+				if (go.transform.parent == null) Engine.DestroyNow(go);
+			Engine.Reset();
+			Time.Reset();
+			Input.touches = new Touch[0];
+			Input.mouseHeld = Input.mouseHeldNow = Input.mouseHeldBefore = false;
+			exceptions.Clear();
+		}
+
 		public static void LoadScene(string name) { Engine.BuildScene(name, LoadSceneMode.Single); }
 
 		public static void Step(int frames = 1)

@@ -1,0 +1,82 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngineHost;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// What the tests start from: the game scene built in this process, or the player run as a new
+/// user would run it.
+/// </summary>
+public static class World
+{
+	public static readonly string Root = FindRoot();
+
+	static string FindRoot()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(dir, "Game.slnx"))) dir = Path.GetDirectoryName(dir);
+		return dir;
+	}
+
+	// A fresh data folder; prefs (JSON) stands for what an earlier run kept.
+	public static string NewData(string prefs = null)
+	{
+		string path = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(path);
+		if (prefs != null) File.WriteAllText(Path.Combine(path, "PlayerPrefs.json"), prefs);
+		return path;
+	}
+
+	public const string PastTutorial = "{\"Tutorial Started\": 1}";
+
+	// The player's game scene, woken in this process with no frame run yet.
+	public static void GameScene(string data, string platform = "Android")
+	{
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
+		Directory.SetCurrentDirectory(Root);
+		Host.RegisterScene("GameScene", Scenes.Game);
+		Host.RegisterPrefab(PrefabsModel.BlockElement, Scenes.BlockElement);
+		Host.Reset();
+		Host.LoadScene("GameScene");
+	}
+
+	// Runs the player with the commands on its standard input and returns what it printed.
+	public static string Play(string data, string commands, string platform = null, params string[] args)
+	{
+		string config = AppContext.BaseDirectory.Contains("/Release/") ? "Release" : "Debug";
+		string player = Path.Combine(Root, "example", "Player", "bin", config, "net10.0", "Player.dll");
+		ProcessStartInfo start = new ProcessStartInfo("dotnet") { WorkingDirectory = Root, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+		start.ArgumentList.Add("exec");
+		start.ArgumentList.Add(player);
+		foreach (string arg in args) start.ArgumentList.Add(arg);
+		start.Environment["UNITY_PERSISTENT_DATA_PATH"] = data;
+		start.Environment["UNITY_WWW_BASE"] = "http://127.0.0.1:" + FreePort();
+		if (platform != null) start.Environment["UNITY_PLATFORM"] = platform;
+		else start.Environment.Remove("UNITY_PLATFORM");
+
+		using (Process process = Process.Start(start))
+		{
+			process.ErrorDataReceived += (sender, e) => { };
+			process.BeginErrorReadLine();
+			process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
+			process.StandardInput.Close();
+			string output = process.StandardOutput.ReadToEnd();
+			if (!process.WaitForExit(120000)) process.Kill();
+			return output;
+		}
+	}
+
+	static int FreePort()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+}
