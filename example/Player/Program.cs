@@ -218,8 +218,10 @@ public static class Program
 		s.AppendLine("== " + string.Join(" + ", Host.LoadedScenes()) + " | state " + GameStateManager.currentState + " | mode " + GameModel.gameModeData.mode);
 		foreach (AnimatingDialogController dialog in Host.LiveObjects().Select(g => g.GetComponent<AnimatingDialogController>()).Where(d => d != null && d.gameObject.activeInHierarchy && Open(d)))
 			s.AppendLine("dialog: " + dialog.name);
+		foreach (GameObject preloader in Host.LiveObjects().Where(g => g.name.EndsWith("Preloader") && Visible(g)))
+			s.AppendLine("dialog: " + preloader.name);
 		foreach (Text text in Host.LiveObjects().Select(g => g.GetComponent<Text>()).Where(t => t != null && t.text != "" && Visible(t.gameObject)))
-			s.AppendLine("  " + text.name + ": " + Plain(text.text));
+			s.AppendLine("  " + text.name + ": " + Plain(text.text) + " [" + ColorsModel.ColorToHex(text.color) + "]");
 		List<string> buttons = Host.LiveObjects().Where(g => g.GetComponent<Button>() != null && Visible(g))
 			.Select(g => g.name + (g.GetComponent<Button>().interactable ? "" : "(off)")).ToList();
 		s.AppendLine("buttons: " + string.Join(" ", buttons));
@@ -242,11 +244,11 @@ public static class Program
 			s.AppendLine("score " + session.score + " | level " + session.level + " | combo " + session.currentCombo + " | charge "
 				+ SlideModel.chargeValue + "/" + SlideModel.GetMaxCharge() + " | time " + session.timeLeft);
 		}
+		foreach (Exception e in Host.exceptions.Skip(exceptionsShown)) s.AppendLine("error in the game: " + e.GetType().Name + ": " + e.Message);
+		exceptionsShown = Host.exceptions.Count;
 		CurrencyManager currency = ServicesFramework.GetInstance()?.GetCurrencyManager();
 		s.AppendLine("currency " + (currency == null ? "-" : currency.GetUnlockPoints().ToString()) + " | sound " + (SoundModel.soundEnabled ? "on" : "off")
 			+ " | frame rate " + Application.targetFrameRate + " | sounds played " + Host.SoundsPlayed);
-		foreach (Exception e in Host.exceptions.Skip(exceptionsShown)) s.AppendLine("! error: " + e.GetType().Name + ": " + e.Message);
-		exceptionsShown = Host.exceptions.Count;
 		Console.Write(s.ToString());
 		Console.Out.Flush();
 	}

@@ -45,8 +45,8 @@ public static class World
 		Host.LoadScene("GameScene");
 	}
 
-	// Runs the player with the commands on its standard input and returns what it printed.
-	public static string Play(string data, string commands, string platform = null, params string[] args)
+	// The player, started as a new user would start it, with its standard input and output open.
+	public static Process Start(string data, string platform, params string[] args)
 	{
 		string config = AppContext.BaseDirectory.Contains("/Release/") ? "Release" : "Debug";
 		string player = Path.Combine(Root, "example", "Player", "bin", config, "net10.0", "Player.dll");
@@ -58,11 +58,17 @@ public static class World
 		start.Environment["UNITY_WWW_BASE"] = "http://127.0.0.1:" + FreePort();
 		if (platform != null) start.Environment["UNITY_PLATFORM"] = platform;
 		else start.Environment.Remove("UNITY_PLATFORM");
+		Process process = Process.Start(start);
+		process.ErrorDataReceived += (sender, e) => { };
+		process.BeginErrorReadLine();
+		return process;
+	}
 
-		using (Process process = Process.Start(start))
+	// Runs the player with the commands (separated by ';') on its standard input and returns what it printed.
+	public static string Play(string data, string commands, string platform = null, params string[] args)
+	{
+		using (Process process = Start(data, platform, args))
 		{
-			process.ErrorDataReceived += (sender, e) => { };
-			process.BeginErrorReadLine();
 			process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
 			process.StandardInput.Close();
 			string output = process.StandardOutput.ReadToEnd();
