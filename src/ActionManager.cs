@@ -48,6 +48,8 @@ public class ActionManager
 
 	public static void OnGameOver()
 	{
+		// the finished game is saved cleared, keeping the best score and level
+		StorageManager.SaveGame();
 		AddAction(ActionEnum.GAME_OVER);
 	}
 

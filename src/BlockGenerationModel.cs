@@ -242,7 +242,7 @@ public class BlockGenerationModel {
 		}
 
 		// MAX 2 SIMILAR IN A ROW
-		if ((previousBlockData != null && level == previousBlockData.level) || (antePreviousBlockData != null && level == antePreviousBlockData.level)) {
+		if ((previousBlockData != null && level == previousBlockData.level) && (antePreviousBlockData != null && level == antePreviousBlockData.level)) {
 			return GenerateRandomBlockLevel(blockType);
 		}
 

@@ -227,7 +227,7 @@ public static class Program
 		s.AppendLine("buttons: " + string.Join(" ", buttons));
 
 		GameBoardController board = GameBoardController.GetInstance();
-		if (board != null && board.GetBlockElementFromPosition(new Vector2(1, 1)) != null)
+		if (board != null && board.transform.localScale.x > 0 && board.GetBlockElementFromPosition(new Vector2(1, 1)) != null)
 		{
 			s.AppendLine("board:");
 			for (int r = 1; r <= board.rows; r++)

@@ -29,8 +29,7 @@ public class RulesTests
 		for (int i = 0; i < blocks.Count; i++)
 		{
 			Assert.InRange(blocks[i].level, min, max - 1);
-			if (i > 0) Assert.NotEqual(blocks[i - 1].level, blocks[i].level);
-			if (i > 1) Assert.NotEqual(blocks[i - 2].level, blocks[i].level);
+			if (i > 1) Assert.False(blocks[i - 2].level == blocks[i].level && blocks[i - 1].level == blocks[i].level, "three alike in a row at " + i);
 		}
 		Assert.All(blocks, b => Assert.Contains(b.type, new[] { BlockType.STANDARD, BlockType.OBSTACLE }));
 		Assert.Contains(blocks, b => b.type == BlockType.OBSTACLE);
