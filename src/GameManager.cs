@@ -352,6 +352,7 @@ public class GameManager : MonoBehaviour
 		if (GameModel.gameModeData.mode == GameMode.CHALLENGE)
 		{
 			ChallengeGameData data = GameModel.gameModeData as ChallengeGameData;
+			data.completed = data.index < ChallengesModel.activeChallenge;
 			GameModel.gameSession.pipelineList = data.GetPipelineBlocksList();
 			GameModel.gameSession.blocksList = data.GetGameboardBlocksList();
             SlideModel.chargeValue = data.sliderCharge;

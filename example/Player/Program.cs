@@ -223,7 +223,7 @@ public static class Program
 		foreach (Text text in Host.LiveObjects().Select(g => g.GetComponent<Text>()).Where(t => t != null && t.text != "" && Visible(t.gameObject)))
 			s.AppendLine("  " + text.name + ": " + Plain(text.text) + " [" + ColorsModel.ColorToHex(text.color) + "]");
 		List<string> buttons = Host.LiveObjects().Where(g => g.GetComponent<Button>() != null && Visible(g))
-			.Select(g => g.name + (g.GetComponent<Button>().interactable ? "" : "(off)")).ToList();
+			.Select(g => g.name + (g.GetComponent<Button>().interactable ? "" : "(off " + ColorsModel.ColorToHex(g.GetComponent<Image>().color) + ")")).ToList();
 		s.AppendLine("buttons: " + string.Join(" ", buttons));
 
 		GameBoardController board = GameBoardController.GetInstance();
@@ -248,7 +248,7 @@ public static class Program
 		exceptionsShown = Host.exceptions.Count;
 		CurrencyManager currency = ServicesFramework.GetInstance()?.GetCurrencyManager();
 		s.AppendLine("currency " + (currency == null ? "-" : currency.GetUnlockPoints().ToString()) + " | sound " + (SoundModel.soundEnabled ? "on" : "off")
-			+ " | frame rate " + Application.targetFrameRate + " | sounds played " + Host.SoundsPlayed);
+			+ " | frame rate " + Application.targetFrameRate + " | sounds played " + Host.SoundsPlayed + " | background " + ColorsModel.ColorToHex(Camera.main.backgroundColor));
 		Console.Write(s.ToString());
 		Console.Out.Flush();
 	}

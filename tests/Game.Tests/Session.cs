@@ -79,6 +79,11 @@ public sealed class Session : IDisposable
 		return new Block { Level = int.Parse(digits), Type = cell[digits.Length], Risen = cell.Contains('*') };
 	}
 
+	public int Currency()
+	{
+		return int.Parse(Screen.Split('\n').First(l => l.StartsWith("currency ")).Split(' ')[1]);
+	}
+
 	public int Status(string name)
 	{
 		string line = Screen.Split('\n').First(l => l.StartsWith("score "));
@@ -86,9 +91,10 @@ public sealed class Session : IDisposable
 		return (int)float.Parse(part.Substring(name.Length + 1).Split('/')[0], System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	// One sensible move: merge a risen block, else fill a cell next to a block of the front's level, else any empty cell.
+	// One sensible move: close a new block's dialog, merge a risen block, else fill a cell next to a block of the front's level, else any empty cell.
 	public string Move()
 	{
+		if (Screen.Contains("dialog: BlockTypeDialog")) return Send("press BlockTypeBackButton");
 		if (!Screen.Contains("state PLAYING") || Screen.Contains("?  ")) return Send("wait 1");
 		Block?[,] board = Board();
 		for (int r = 1; r <= 5; r++)
@@ -109,6 +115,11 @@ public sealed class Session : IDisposable
 						return Send("tap " + c + " " + r);
 				}
 			}
-		return any == null ? Send("wait 1") : Send("tap " + any.Value.Item1 + " " + any.Value.Item2);
+		if (any != null) return Send("tap " + any.Value.Item1 + " " + any.Value.Item2);
+		for (int r = 1; r <= 5; r++)
+			for (int c = 1; c <= 5; c++)
+				if ((board[c, r]?.Type == 'O' || board[c, r]?.Type == 'H') && board[c, r]?.Level == pipeline[0].Level && "SB".Contains(pipeline[0].Type))
+					return Send("tap " + c + " " + r);
+		return Send("wait 1");
 	}
 }
