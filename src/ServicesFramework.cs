@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -44,7 +45,7 @@ public class ServicesFramework : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
-	void Start()
+	IEnumerator Start()
 	{
 		BatterySaverModel.CheckBatterySaver();
 
@@ -64,6 +65,13 @@ public class ServicesFramework : MonoBehaviour
 		foreach (BaseManager manager in managers)
 		{
 			manager.Init();
+		}
+
+		// The services are announced once the first connectivity check has answered, so that
+		// those that need the network know whether it is there.
+		while (!ConnectivityManager.GetInstance().ConnectionChecked)
+		{
+			yield return null;
 		}
 
 		servicesInitialized = true;

@@ -29,6 +29,8 @@ public static class Program
 		NativeLibrary.SetDllImportResolver(typeof(MarketingButtonLinkController).Assembly, (name, assembly, path) =>
 			name == "__Internal" ? NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "libopenwindow.so")) : IntPtr.Zero);
 
+		if (args.Contains("--edit-scheme") || args.Contains("--save-colors")) return Editor.Run(args);
+
 		Host.RegisterScene(SceneEnum.MenuScene.ToString(), Scenes.Menu);
 		Host.RegisterScene(SceneEnum.MenuSceneHTML5.ToString(), Scenes.Menu);
 		Host.RegisterScene(SceneEnum.GameScene.ToString(), Scenes.Game);

@@ -114,7 +114,11 @@ namespace UnityEngine
 		{
 			MethodInfo m = FindMethod(target.GetType(), message);
 			if (m == null || m.GetParameters().Length != 0) return;
-			try { m.Invoke(target, null); }
+			try
+			{
+				// A message written as a coroutine (IEnumerator Start) runs as one.
+				if (m.Invoke(target, null) is IEnumerator routine) StartCoroutine(target, routine, null);
+			}
 			catch (TargetInvocationException e) { Report(e.InnerException); }
 		}
 

@@ -48,9 +48,14 @@ public static class World
 	// The player, started as a new user would start it, with its standard input and output open.
 	public static Process Start(string data, string platform, params string[] args)
 	{
+		return StartIn(Root, data, platform, args);
+	}
+
+	public static Process StartIn(string folder, string data, string platform, params string[] args)
+	{
 		string config = AppContext.BaseDirectory.Contains("/Release/") ? "Release" : "Debug";
 		string player = Path.Combine(Root, "example", "Player", "bin", config, "net10.0", "Player.dll");
-		ProcessStartInfo start = new ProcessStartInfo("dotnet") { WorkingDirectory = Root, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+		ProcessStartInfo start = new ProcessStartInfo("dotnet") { WorkingDirectory = folder, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
 		start.ArgumentList.Add("exec");
 		start.ArgumentList.Add(player);
 		foreach (string arg in args) start.ArgumentList.Add(arg);
