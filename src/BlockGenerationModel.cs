@@ -243,7 +243,8 @@ public class BlockGenerationModel {
 
 		// MAX 2 SIMILAR IN A ROW
 		if ((previousBlockData != null && level == previousBlockData.level) && (antePreviousBlockData != null && level == antePreviousBlockData.level)) {
-			return GenerateRandomBlockLevel(blockType);
+			// drawn again from the whole range: an obstacle's one free level may be the repeated one
+			return GenerateRandomBlockLevel();
 		}
 
 		return level;

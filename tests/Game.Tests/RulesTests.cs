@@ -34,6 +34,15 @@ public class RulesTests
 		Assert.All(blocks, b => Assert.Contains(b.type, new[] { BlockType.STANDARD, BlockType.OBSTACLE }));
 		Assert.Contains(blocks, b => b.type == BlockType.OBSTACLE);
 
+		// An obstacle whose one free level is the level of the last two blocks still gets one.
+		GameBoardController board = GameBoardController.GetInstance();
+		board.PopulateBoardWithEmptyBlocks();
+		Host.Advance(2f);
+		for (int level = 1; level <= 4; level++)
+			board.GetBlockElementFromPosition(new Vector2(level, 1)).SetData(new BlockData { level = level, type = BlockType.OBSTACLE, position = new Vector2(level, 1) });
+		for (int last = 0, now = 0; last != 5 || now != 5; last = now, now = BlockGenerationModel.GenerateRandomBlockData(false).level) { }
+		Assert.InRange(BlockGenerationModel.GenerateRandomBlockLevel(BlockType.OBSTACLE), 1, 4);
+
 		GameModel.gameSession.level = 40;
 		List<BlockType> types = Enumerable.Range(0, 600).Select(i => BlockGenerationModel.GenerateRandomBlockType(false)).ToList();
 		Assert.Contains(BlockType.HEAVY, types);
