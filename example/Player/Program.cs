@@ -39,7 +39,7 @@ public static class Program
 
 		if (online) StartResponder();
 		Host.LoadScene((Application.platform == RuntimePlatform.WebGLPlayer ? SceneEnum.MenuSceneHTML5 : SceneEnum.MenuScene).ToString());
-		Host.Advance(3f);
+		Host.Advance(5f);
 		Print();
 
 		string line;
