@@ -54,6 +54,7 @@ public class GameTests
 			Assert.Equal(front, s.Board()[empty.c, empty.r]?.Level);
 			Assert.Contains("charge 0/30", s.Send("slide 1 1 right 1"));
 			Assert.Contains("! cell 6,1 is off the board", s.Send("tap 6 1"));
+			s.Send("screen");
 
 			int currency = 0;
 			for (int i = 0; i < 600 && !s.Screen.Contains("dialog: GameOverDialog"); i++)
