@@ -25,9 +25,13 @@ public class GameOverClassicDialogController : MonoBehaviour
 		return instance;
 	}
 
+	/// <summary>
+	/// GameManager fills the dialog before it clears the session, so the session is still the game
+	/// that just ended (GetGameOverSession would still hold the game before it).
+	/// </summary>
 	public void UpdateUI()
 	{
-		GameSessionData session = GameModel.GetGameOverSession();
+		GameSessionData session = GameModel.gameSession;
 		BlockColor levelColor = ColorsModel.GetBlockColorByLevel(session.level);
 
 		levelText.text = levelColor.GetFullNameWithLevelRichText(40);

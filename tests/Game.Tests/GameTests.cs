@@ -56,17 +56,29 @@ public class GameTests
 			Assert.Contains("! cell 6,1 is off the board", s.Send("tap 6 1"));
 			s.Send("screen");
 
-			int currency = 0;
-			for (int i = 0; i < 600 && !s.Screen.Contains("dialog: GameOverDialog"); i++)
+			for (int game = 0; game < 2; game++)
 			{
-				currency = s.Currency();
-				if (s.Screen.Contains("state PLAYING") && !s.Screen.Contains(" . ") && s.Status("charge") >= 10) s.Send("slide " + (i % 5 + 1) + " 1 down 1");
-				else s.Move();
+				if (game == 1)
+				{
+					Assert.Contains("dialog: SelectLevelDialog", s.Send("press GameOverRestartButton") + s.Send("wait 3"));
+					s.Send("press SelectLevelPlayButton");
+					s.Send("wait 5");
+				}
+				int currency = 0, score = 0;
+				for (int i = 0; i < 600 && !s.Screen.Contains("dialog: GameOverDialog"); i++)
+				{
+					if (s.Screen.Contains("state PLAYING") || s.Screen.Contains("state PRE_GAME_OVER"))
+					{
+						currency = s.Currency();
+						score = s.Status("score");
+					}
+					if (s.Screen.Contains("state PLAYING") && !s.Screen.Contains(" . ") && s.Status("charge") >= 10) s.Send("slide " + (i % 5 + 1) + " 1 down 1");
+					else s.Move();
+				}
+				string level = Regex.Match(s.Screen, "GameOverLevel: (\\d+)").Groups[1].Value;
+				Assert.Contains("GameOverScore: Score " + score + " ", s.Screen);
+				Assert.Contains("currency " + (currency + int.Parse(level) / 2) + " ", s.Send("wait 5"));
 			}
-			string level = Regex.Match(s.Screen, "GameOverLevel: (\\d+)").Groups[1].Value;
-			Assert.Contains("GameOverScore: Score ", s.Screen);
-			Assert.Contains("currency " + (currency + int.Parse(level) / 2) + " ", s.Send("wait 5"));
-
 			Assert.Contains("dialog: SelectLevelDialog", s.Send("press GameOverRestartButton") + s.Send("wait 3"));
 			s.Send("press SelectLevelMenuButton");
 			Assert.Contains("== MenuScene", s.Send("wait 3"));
