@@ -79,15 +79,34 @@ public class RulesTests
 		string data = World.NewData();
 		using (FileStream file = File.Create(Path.Combine(data, "Crnc.gd")))
 			new BinaryFormatter().Serialize(file, new CurrencyData { DateLastReward = DateTime.Now.AddDays(-2), DateLastAdWatch = DateTime.Now.AddDays(-2) });
-		World.GameScene(data);
-		Host.RegisterScene("Services", () => new GameObject("ServicesFramework", typeof(ServicesFramework)));
-		Host.LoadScene("Services");
-		Host.Step();
+		World.Services(data);
 
 		DailyRewardsManager rewards = ServicesFramework.GetInstance().GetDailyRewardsManager();
 		Assert.True(rewards.ShouldGiveReward());
 		ServicesFramework.GetInstance().GetCurrencyManager().SetLastTimeReward();
 		Assert.False(rewards.ShouldGiveReward());
+	}
+
+	[Fact]
+	public void AchievementsUnlockAtTheirNumbers()
+	{
+		string data = World.NewData();
+		World.Services(data);
+		GameModel.gameModeData = new ClassicGameMode();
+		GameModel.ResetSession();
+
+		ActionManager.OnBlockLevelUp(5);
+		for (int i = 0; i < 3; i++) ActionManager.OnBlockLevelUp(1);
+		GameModel.gameSession.SetMaxBlockLevel(10);
+		ActionManager.OnBlockLevelUp(1);
+
+		string reported = File.ReadAllText(Path.Combine(data, "Social.json"));
+		foreach (string id in new[] { GPGSIds.achievement_six_blocks_chain, GPGSIds.achievement_made_4_combos, GPGSIds.achievement_made_5_combos,
+			GPGSIds.achievement_reach_level_10, GPGSIds.achievement_only_one_block_on_the_board })
+			Assert.Contains(id, reported);
+		foreach (string id in new[] { GPGSIds.achievement_seven_blocks_chain, GPGSIds.achievement_made_6_combos, GPGSIds.achievement_reach_level_20 })
+			Assert.DoesNotContain(id, reported);
+		Assert.Equal(6 + 4 + 5 + 10 + 1 + 2 + 3, ServicesFramework.GetInstance().GetCurrencyManager().GetUnlockPoints());
 	}
 
 	[Fact]

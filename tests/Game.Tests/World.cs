@@ -69,6 +69,20 @@ public static class World
 		return process;
 	}
 
+	// The services as the menu starts them (the bootstrap and the connectivity check), kept for the game scene.
+	public static void Services(string data)
+	{
+		GameScene(data);
+		Host.RegisterScene("Services", () =>
+		{
+			new UnityEngine.GameObject("ServicesFramework", typeof(ServicesFramework));
+			new UnityEngine.GameObject("ConnectivityManager", typeof(ConnectivityManager));
+		});
+		Host.LoadScene("Services");
+		Host.Step(3);
+		Host.LoadScene("GameScene");
+	}
+
 	// Runs the player with the commands (separated by ';') on its standard input and returns what it printed.
 	public static string Play(string data, string commands, string platform = null, params string[] args)
 	{
