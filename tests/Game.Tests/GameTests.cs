@@ -139,10 +139,7 @@ public class GameTests
 		string before;
 		using (Session s = new Session(data, null, "--seed", "4"))
 		{
-			s.Send("press ClassicButton");
-			s.Send("wait 3");
-			s.Send("press SelectLevelPlayButton");
-			s.Send("wait 5");
+			s.StartGame("ClassicButton");
 			for (int i = 0; i < 12; i++) s.Move();
 			before = s.Send("wait 1");
 		}
@@ -157,12 +154,7 @@ public class GameTests
 	{
 		using (Session s = new Session(World.NewData(World.PastTutorial), null, "--seed", "5"))
 		{
-			s.Send("swipe left");
-			s.Send("swipe left");
-			s.Send("press TimeTrialButton");
-			s.Send("wait 3");
-			s.Send("press SelectLevelPlayButton");
-			s.Send("wait 5");
+			s.StartGame("TimeTrialButton", 2);
 			(int c, int r) empty = Enumerable.Range(0, 25).Select(i => (i % 5 + 1, i / 5 + 1)).First(p => s.Board()[p.Item1, p.Item2] == null);
 			s.Send("press PauseButton");
 			int time = s.Status("time");

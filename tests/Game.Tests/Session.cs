@@ -48,6 +48,16 @@ public sealed class Session : IDisposable
 		process.Dispose();
 	}
 
+	// From the menu: swipe to the mode's page, press its button, then play from the select-level dialog.
+	public void StartGame(string button, int swipes = 0)
+	{
+		for (int i = 0; i < swipes; i++) Send("swipe left");
+		Send("press " + button);
+		Send("wait 3");
+		Send("press SelectLevelPlayButton");
+		Send("wait 5");
+	}
+
 	// ---- reading the screen ----
 
 	public struct Block { public int Level; public char Type; public bool Risen; }

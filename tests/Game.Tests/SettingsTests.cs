@@ -77,10 +77,7 @@ public class SettingsTests
 	{
 		using (Session s = new Session(World.NewData(World.PastTutorial), "LinuxPlayer", "--seed", "7"))
 		{
-			s.Send("press ClassicButton");
-			s.Send("wait 3");
-			s.Send("press SelectLevelPlayButton");
-			s.Send("wait 5");
+			s.StartGame("ClassicButton");
 			for (int i = 0; i < 40 && s.Status("score") == 0; i++) s.Move();
 			Assert.True(s.Status("score") > 0);
 			for (int i = 0; i < 80 && s.Status("charge") < 10; i++) s.Move();
