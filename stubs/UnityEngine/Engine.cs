@@ -193,7 +193,6 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray())
 				if (Ready(c)) Step(c);
 			coroutines.RemoveAll(c => c.done);
-			FlushDestroyed();
 			foreach (AsyncOperation op in operations.ToArray()) op.Tick();
 			operations.RemoveAll(o => o.isDone);
 			if (pendingLoad != null)
@@ -202,6 +201,8 @@ namespace UnityEngine
 				pendingLoad = null;
 				BuildScene(scene, LoadSceneMode.Single);
 			}
+			// End of frame: what was destroyed this frame (a scene's Awake included) is gone before the next Start.
+			FlushDestroyed();
 		}
 
 		// ---- destruction ----

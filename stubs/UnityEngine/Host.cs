@@ -39,7 +39,11 @@ namespace UnityEngineHost
 			exceptions.Clear();
 		}
 
-		public static void LoadScene(string name) { Engine.BuildScene(name, LoadSceneMode.Single); }
+		public static void LoadScene(string name)
+		{
+			Engine.BuildScene(name, LoadSceneMode.Single);
+			Engine.FlushDestroyed();
+		}
 
 		public static void Step(int frames = 1)
 		{

@@ -35,6 +35,7 @@ public sealed class Session : IDisposable
 		string line;
 		while ((line = process.StandardOutput.ReadLine()) != null)
 		{
+			Assert.False(line.StartsWith("error in the game"), line);
 			text.AppendLine(line);
 			if (line.StartsWith("currency ") || line.StartsWith("! ")) break;
 		}

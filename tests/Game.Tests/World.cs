@@ -42,7 +42,18 @@ public static class World
 		Host.RegisterScene("GameScene", Scenes.Game);
 		Host.RegisterPrefab(PrefabsModel.BlockElement, Scenes.BlockElement);
 		Host.Reset();
+		ForgetListeners();
 		Host.LoadScene("GameScene");
+	}
+
+	// The game's static events start empty, as in a new process: listeners left by an earlier
+	// test's objects would answer again.
+	static void ForgetListeners()
+	{
+		foreach (System.Type type in typeof(GameManager).Assembly.GetTypes())
+			foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+				if (typeof(System.Delegate).IsAssignableFrom(field.FieldType) && !field.IsLiteral && !field.IsInitOnly)
+					field.SetValue(null, null);
 	}
 
 	// The player, started as a new user would start it, with its standard input and output open.
@@ -92,6 +103,7 @@ public static class World
 			process.StandardInput.Close();
 			string output = process.StandardOutput.ReadToEnd();
 			if (!process.WaitForExit(120000)) process.Kill();
+			Xunit.Assert.DoesNotContain("error in the game", output);
 			return output;
 		}
 	}
