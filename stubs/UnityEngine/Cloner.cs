@@ -34,14 +34,13 @@ namespace UnityEngine
 		{
 			GameObject go = source.transform is RectTransform ? new GameObject(source.name, typeof(RectTransform)) : new GameObject(source.name);
 			go.active = source.active;
-			go.tag = source.tag;
 			map[source] = go;
 			map[source.transform] = go.transform;
 			go.transform.localPosition = source.transform.localPosition;
 			go.transform.localScale = source.transform.localScale;
 			if (source.transform is RectTransform from && go.transform is RectTransform to)
 			{
-				to.anchorMin = from.anchorMin; to.anchorMax = from.anchorMax; to.sizeDelta = from.sizeDelta; to.pivot = from.pivot;
+				to.anchorMin = from.anchorMin; to.anchorMax = from.anchorMax; to.sizeDelta = from.sizeDelta;
 			}
 			foreach (Component c in source.components)
 			{

@@ -6,9 +6,7 @@ using System.Linq;
 namespace UnityEngine
 {
 	public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class SelectionBaseAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
@@ -43,8 +41,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public string lastPlayed { get; private set; }
-		public void Play(string stateName) { lastPlayed = stateName; }
+		public void Play(string stateName) { }
 	}
 
 	public class AudioSource : Behaviour
@@ -55,11 +52,8 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
-		public bool loop { get; set; }
-		public bool isPlaying { get; private set; }
-
-		public void Play() { isPlaying = true; playCount++; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { playCount++; }
+		public void Stop() { }
 	}
 
 	public class Canvas : Behaviour { }
@@ -124,7 +118,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5f;
-		public bool orthographic { get; set; } = true;
 		public Color backgroundColor { get; set; }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 

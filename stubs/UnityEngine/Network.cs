@@ -6,18 +6,14 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(2) };
 
-		public string url { get; private set; }
-		public string text { get; private set; } = "";
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			string baseUrl = Environment.GetEnvironmentVariable("UNITY_WWW_BASE");
 			if (string.IsNullOrEmpty(baseUrl)) baseUrl = "http://127.0.0.1:8787";
 			try
@@ -26,7 +22,6 @@ namespace UnityEngine
 				using (HttpResponseMessage response = client.Send(new HttpRequestMessage(HttpMethod.Get, target)))
 				{
 					if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
-					else text = response.Content.ReadAsStringAsync().Result;
 				}
 			}
 			catch (Exception e)
@@ -35,6 +30,5 @@ namespace UnityEngine
 			}
 		}
 
-		public void Dispose() { }
 	}
 }

@@ -56,10 +56,6 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return Engine.LiveObjects().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -88,7 +84,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); } }
-		public string tag { get; set; } = "Untagged";
 
 		public Scene scene
 		{
@@ -140,8 +135,6 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> list = new List<T>();
@@ -169,12 +162,10 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } internal set { owner = value; } }
 		public Transform transform { get { return owner.transform; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 	}
 
@@ -232,7 +223,6 @@ namespace UnityEngine
 			Engine.FindMethod(GetType(), methodName)?.Invoke(this, null);
 		}
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

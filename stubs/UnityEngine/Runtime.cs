@@ -14,8 +14,6 @@ namespace UnityEngine
 
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get { return FrameSeconds; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
@@ -25,10 +23,9 @@ namespace UnityEngine
 			frameCount++;
 			deltaTime = FrameSeconds * timeScale;
 			time += deltaTime;
-			unscaledTime += FrameSeconds;
 		}
 
-		internal static void Reset() { time = 0; deltaTime = 0; unscaledTime = 0; timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0; }
+		internal static void Reset() { time = 0; deltaTime = 0; timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0; }
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
@@ -127,7 +124,6 @@ namespace UnityEngine
 		public static void Log(object message) { Console.Error.WriteLine(message); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
 	}
 
 	public static class PlayerPrefs
@@ -156,19 +152,15 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static int GetInt(string key, int defaultValue = 0) { return HasKey(key) ? Convert.ToInt32(Values[key]) : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return HasKey(key) ? Convert.ToString(Values[key]) : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { return HasKey(key) ? Convert.ToSingle(Values[key]) : defaultValue; }
 		public static void SetInt(string key, int value) { Values[key] = value; Save(); }
 		public static void SetString(string key, string value) { Values[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
 		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values, Formatting.Indented)); }
 	}
 
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
-		public TextAsset() { }
 		public TextAsset(string text) { this.text = text; }
 	}
 

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public float progress { get; internal set; }
 		public bool isDone { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 
 		internal void Tick()
 		{
@@ -40,19 +39,13 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneRecord record) { this.record = record; }
 
 		public string name { get { return record == null ? null : record.name; } }
-		public bool isLoaded { get { return record != null && Engine.loadedScenes.Contains(record); } }
-		public bool IsValid() { return record != null; }
 	}
 
 	public static class SceneManager
 	{
 		public static Scene GetActiveScene() { return new Scene(Engine.activeScene); }
 
-		public static int sceneCount { get { return Engine.loadedScenes.Count; } }
-
 		public static void LoadScene(string sceneName) { Engine.pendingLoad = sceneName; }
-
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{

@@ -12,7 +12,6 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
-		public Quaternion localRotation { get; set; } = Quaternion.identity;
 
 		public Transform parent
 		{
@@ -57,19 +56,12 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform Find(string childName)
-		{
-			foreach (Transform t in children) if (t.name == childName) return t;
-			return null;
-		}
-
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
 		internal virtual void CopyFrom(Transform other)
 		{
 			localPosition = other.localPosition;
 			localScale = other.localScale;
-			localRotation = other.localRotation;
 			parentTransform = other.parentTransform;
 			if (parentTransform != null) parentTransform.children[parentTransform.children.IndexOf(other)] = this;
 			children.AddRange(other.children);
@@ -82,11 +74,5 @@ namespace UnityEngine
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition
-		{
-			get { return localPosition; }
-			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		}
 	}
 }
