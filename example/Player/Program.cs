@@ -24,7 +24,15 @@ public static class Program
 	{
 		bool online = !args.Contains("--offline");
 		int seedAt = Array.IndexOf(args, "--seed");
-		if (seedAt >= 0) UnityEngine.Random.InitState(int.Parse(args[seedAt + 1]));
+		if (seedAt >= 0)
+		{
+			if (seedAt + 1 >= args.Length || !int.TryParse(args[seedAt + 1], out int seed))
+			{
+				Console.Error.WriteLine("usage: --seed N (a whole number)");
+				return 2;
+			}
+			UnityEngine.Random.InitState(seed);
+		}
 
 		NativeLibrary.SetDllImportResolver(typeof(MarketingButtonLinkController).Assembly, (name, assembly, path) =>
 			name == "__Internal" ? NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "libopenwindow.so")) : IntPtr.Zero);
@@ -273,8 +281,16 @@ public static class Program
 		if (string.IsNullOrEmpty(baseUrl)) baseUrl = "http://127.0.0.1:8787";
 		responder = new HttpListener();
 		responder.Prefixes.Add(baseUrl.TrimEnd('/') + "/");
-		responder.Start();
-		responder.BeginGetContext(Answer, responder);
+		try
+		{
+			responder.Start();
+			responder.BeginGetContext(Answer, responder);
+		}
+		catch (HttpListenerException e)
+		{
+			Console.WriteLine("note: cannot answer on " + baseUrl + " (" + e.Message + "): the device stays offline");
+			responder = null;
+		}
 	}
 
 	static void Answer(IAsyncResult result)
