@@ -67,10 +67,13 @@ namespace UnityEngine
 	{
 		public Vector2 size { get; set; } = Vector2.one;
 
-		internal bool Holds(Vector2 point)
+		internal bool Holds(Vector2 point) { return BoxHolds(transform, offset, size, point); }
+
+		// Whether a box (size times lossy scale, around position plus the scaled offset) holds the point's x and y.
+		internal static bool BoxHolds(Transform at, Vector3 offset, Vector3 size, Vector2 point)
 		{
-			Vector3 scale = transform.lossyScale;
-			Vector3 center = transform.position + Vector3.Scale(scale, offset);
+			Vector3 scale = at.lossyScale;
+			Vector3 center = at.position + Vector3.Scale(scale, offset);
 			return Math.Abs(point.x - center.x) <= Math.Abs(size.x * scale.x) / 2f && Math.Abs(point.y - center.y) <= Math.Abs(size.y * scale.y) / 2f;
 		}
 	}
@@ -102,16 +105,9 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hit)
 		{
 			Collider found = Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>())
-				.Where(c => c.enabled && Holds(c, ray.origin)).OrderBy(c => c.transform.position.z).FirstOrDefault();
+				.Where(c => c.enabled && BoxCollider2D.BoxHolds(c.transform, c.center, c.size, ray.origin)).OrderBy(c => c.transform.position.z).FirstOrDefault();
 			hit = new RaycastHit { collider = found };
 			return found != null;
-		}
-
-		static bool Holds(Collider c, Vector3 point)
-		{
-			Vector3 scale = c.transform.lossyScale;
-			Vector3 middle = c.transform.position + Vector3.Scale(scale, c.center);
-			return Math.Abs(point.x - middle.x) <= Math.Abs(c.size.x * scale.x) / 2f && Math.Abs(point.y - middle.y) <= Math.Abs(c.size.y * scale.y) / 2f;
 		}
 	}
 
