@@ -200,6 +200,7 @@ public class MenuUIManager : MonoBehaviour {
         if (!ColorsModel.colorsLoaded)
             ColorsModel.Init();
         ChallengesModel.ReadChallenges();
+        ChallengesList.GetComponent<ChallengesPageController>().UpdateUI();
 
         classicSession = GameModel.GetPlayerData().classicGameSessionData;
         timeTrialSession = GameModel.GetPlayerData().timeTrialGameSessionData;

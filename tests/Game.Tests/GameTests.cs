@@ -201,6 +201,9 @@ public class GameTests
 	{
 		string data = World.NewData("{\"Tutorial Started\": 1, \"BLOCK TYPE REVEAL - STANDARD\": 1}");
 		string[] screens = World.Play(data, "swipe left;press ChallengesButton;wait 4;tap 3 1;tap 1 1;wait 6;press NextChallengeButton;wait 4").Split("\n> ");
+		Assert.Contains("TitleText: Challenges [" + MenuAndTutorialTests.ColorOf(1).ColorValue + "]", screens[1]);
+		Assert.Contains("ChallengesGoalText: ACHIEVE 7", Regex.Replace(screens[1], " +", " "));
+		Assert.Equal("5 6 1 2", string.Join(" ", Regex.Matches(screens[1], "PreviewLevelText: (\\d+)").Select(m => m.Groups[1].Value)));
 		Assert.Contains("ChallengeGoalText: ACHIEVE 7", Regex.Replace(screens[3], " +", " "));
 		Assert.Equal("5S* 5S* 5S* . .", Row(screens[4], 1));
 		Assert.Contains("dialog: ChallengeFinishedDialog", screens[6]);
@@ -219,10 +222,13 @@ public class GameTests
 		Assert.Equal("5S* 5S* . . .", Row(screens[11], 1));
 
 		string done = World.NewData(prefs.Replace("\"Challenge ACTIVE\": 1", "\"Challenge ACTIVE\": 3"));
-		screens = World.Play(done, "swipe left;press ChallengesButton;wait 4;tap 2 2;tap 4 4;tap 2 4;tap 4 2;wait 6;press FinishedRestartButton;wait 4;tap 2 2;tap 4 4;tap 2 4;tap 4 2;wait 6").Split("\n> ");
+		screens = World.Play(done, "swipe left;press ChallengesButton;wait 4;tap 2 2;tap 4 4;tap 2 4;tap 4 2;wait 6;press FinishedRestartButton;wait 4;tap 2 2;tap 4 4;tap 2 4;tap 4 2;wait 6;press FinishedMenuButton;wait 4;swipe left;press ChallengesButton;wait 4").Split("\n> ");
 		Assert.Contains("NextChallengeButton(off", screens[8]);
 		Assert.Contains("currency 20 ", screens[8]);
 		Assert.Contains("dialog: ChallengeFinishedDialog", screens[15]);
 		Assert.Contains("currency 20 ", screens[15]);
+		Assert.Contains("ChallengesGoalText: Leave 8 blocks", screens[18]);
+		Assert.Contains("mode CHALLENGE", screens[20]);
+		Assert.Equal("1S . . . 3S", Row(screens[20], 1));
 	}
 }

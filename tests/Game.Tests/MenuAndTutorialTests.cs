@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public class MenuAndTutorialTests
 {
-	static BlockColor ColorOf(int level)
+	internal static BlockColor ColorOf(int level)
 	{
 		ColorsCollection colors = UnityEngine.JsonUtility.FromJson<ColorsCollection>(File.ReadAllText(Path.Combine(World.Root, "Assets/Resources/Colors/Colors.json")));
 		return colors.Colors.First(c => c.Level == level);
