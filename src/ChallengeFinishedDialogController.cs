@@ -177,6 +177,7 @@ public class ChallengeFinishedDialogController : MonoBehaviour
 			currencyText.color = nextChallenge.GetBlockColor ().GetUnityColor ();
 
 		}
+		currencyText.text = ServicesFramework.GetInstance ().GetCurrencyManager ().GetUnlockPoints ().ToString ();
 	}
 
 }

@@ -209,6 +209,5 @@ public class PipeLineController : MonoBehaviour
 		BlockTypeDialogController.GetInstance().SetData(front.GetCopy());
 		BlockTypeDialogController.GetInstance().UpdateUI();
 		BlockTypeDialogController.GetInstance().GetComponent<AnimatingDialogController>().Show();
-		GameManager.GetInstance().Pause();
 	}
 }

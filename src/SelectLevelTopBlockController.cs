@@ -36,6 +36,16 @@ public class SelectLevelTopBlockController : MonoBehaviour
 		UpdateUI();
 	}
 
+	void OnEnable()
+	{
+		CurrencyManager.OnUnlockPointsModified += UpdateCurrency;
+	}
+
+	void OnDisable()
+	{
+		CurrencyManager.OnUnlockPointsModified -= UpdateCurrency;
+	}
+
 	public int GetSelectedLevel()
 	{
 		return levelsList[selectedIndex];
@@ -95,6 +105,11 @@ public class SelectLevelTopBlockController : MonoBehaviour
 		levelNameText.color = blockColor.GetUnityColor();
 		quoteText.text = blockColor.Quote;
 		costText.text = GetSelectedLevelCost().ToString();
+		UpdateCurrency();
+	}
+
+	protected void UpdateCurrency()
+	{
 		currencyText.text = ServicesFramework.GetInstance().GetCurrencyManager().GetUnlockPoints().ToString();
 	}
 }

@@ -6,6 +6,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngineHost;
 
@@ -19,14 +20,22 @@ static class Editor
 		int at = Array.IndexOf(args, "--edit-scheme");
 		if (at >= 0)
 		{
-			UISchemeEditorManager editor = new GameObject("UISchemeEditor").AddComponent<UISchemeEditorManager>();
 			UISchemeCollection schemes = JsonUtility.FromJson<UISchemeCollection>(Resources.Load<TextAsset>(UISchemeManager.UISchemesJsonPath).text);
+			UIScheme scheme = at + 1 < args.Length ? schemes.UISchemes.Find(s => s.Id == args[at + 1]) : null;
+			if (scheme == null)
+				return Refuse("usage: --edit-scheme ID FIELD=RRGGBB ... (ID: " + string.Join(", ", schemes.UISchemes.Select(s => s.Id)) + ")");
+			UISchemeEditorManager editor = new GameObject("UISchemeEditor").AddComponent<UISchemeEditorManager>();
 			editor.SetSchemesList(schemes);
-			editor.UpdateScheme(schemes.UISchemes.Find(scheme => scheme.Id == args[at + 1]));
+			editor.UpdateScheme(scheme);
 			foreach (string change in args.Skip(at + 2).TakeWhile(a => a.Contains('=')))
 			{
 				string[] parts = change.Split('=');
-				typeof(UISchemeEditorManager).GetField(parts[0], BindingFlags.Instance | BindingFlags.Public).SetValue(editor, ColorsModel.HexToColor(parts[1]));
+				FieldInfo field = typeof(UISchemeEditorManager).GetField(parts[0], BindingFlags.Instance | BindingFlags.Public);
+				if (field == null || field.FieldType != typeof(Color))
+					return Refuse("no colour " + parts[0] + " (background, uiElementBackground, uiElementShadow, textGeneral, textShadow, emptyBlockColor, disabledButtonColor)");
+				if (!Regex.IsMatch(parts[1], "^[0-9A-Fa-f]{6}$"))
+					return Refuse(parts[0] + "=" + parts[1] + ": the colour is RRGGBB, six hex digits");
+				field.SetValue(editor, ColorsModel.HexToColor(parts[1]));
 			}
 			editor.SaveScheme();
 			Console.WriteLine("saved " + UISchemeManager.UISchemesJsonPathEditor);
@@ -48,5 +57,11 @@ static class Editor
 			Console.WriteLine("saved " + list.objectsList.Count + " colours to " + ColorsModel.EditorColorsListPath);
 		}
 		return 0;
+	}
+
+	static int Refuse(string message)
+	{
+		Console.WriteLine("! " + message);
+		return 2;
 	}
 }

@@ -122,8 +122,8 @@ public static class Program
 			return "usage: slide COLUMN ROW left|right|up|down CELLS";
 		string error = Cell(w[1], w[2], out Vector3 from);
 		if (error != null) return error;
-		Cell(w[1], w[2] == "1" ? "2" : "1", out Vector3 other);
-		Cell(w[1] == "1" ? "2" : "1", w[2], out Vector3 side);
+		int column = int.Parse(w[1]);
+		Cell((column == 1 ? 2 : column - 1).ToString(), w[2], out Vector3 side);
 		float cellSize = Math.Abs(from.x - side.x);
 		Vector3 step = w[3] == "left" ? new Vector3(-cellSize, 0) : w[3] == "right" ? new Vector3(cellSize, 0)
 			: w[3] == "up" ? new Vector3(0, cellSize) : new Vector3(0, -cellSize);

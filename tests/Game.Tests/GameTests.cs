@@ -120,7 +120,8 @@ public class GameTests
 			Assert.Equal("4S . . . .", Row(s.Send("tap 1 1"), 1));
 			Assert.Equal(". . 7S . .", Row(s.Send("tap 3 3"), 3));
 			Assert.Contains("BlockTypeName: Bomb", s.Screen);
-			s.Send("press BlockTypeBackButton");
+			Assert.Contains("state PLAYING", s.Screen);
+			Assert.DoesNotContain("dialog: BlockTypeDialog", s.Send("press BlockTypeBackButton"));
 
 			s.Send("tap 2 3");
 			Assert.Equal(". 3S* . . .", Row(s.Screen, 2));
@@ -208,6 +209,7 @@ public class GameTests
 		Assert.Equal("5S* 5S* 5S* . .", Row(screens[4], 1));
 		Assert.Contains("dialog: ChallengeFinishedDialog", screens[6]);
 		Assert.Contains("currency 13 ", screens[6]);
+		Assert.Contains("ChallengeRewardHolderCurrency: 13 ", screens[6]);
 		Assert.Contains("ChallengeGoalText: Reach 4 points", screens[8]);
 		Assert.Contains("charge 10/30", screens[8]);
 	}
@@ -227,6 +229,7 @@ public class GameTests
 		Assert.Contains("currency 20 ", screens[8]);
 		Assert.Contains("dialog: ChallengeFinishedDialog", screens[15]);
 		Assert.Contains("currency 20 ", screens[15]);
+		Assert.Contains("ChallengeRewardHolderCurrency: 20 ", screens[15]);
 		Assert.Contains("ChallengesGoalText: Leave 8 blocks", screens[18]);
 		Assert.Contains("mode CHALLENGE", screens[20]);
 		Assert.Equal("1S . . . 3S", Row(screens[20], 1));

@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public class SettingsTests
 {
-	const string Network = "LeaderboardButton RateButton FacebookButton TwitterButton ShopButton WatchAdButton";
+	const string Network = "LeaderboardButton RateButton FacebookButton TwitterButton SoundButton";
 
 	static string Buttons(string screen)
 	{
@@ -22,10 +22,12 @@ public class SettingsTests
 	[Fact]
 	public void NetworkButtonsFollowTheConnection()
 	{
-		string[] screens = World.Play(World.NewData(World.PastTutorial), "offline;online").Split("\n> ");
+		string[] screens = World.Play(World.NewData(World.PastTutorial), "offline;online;press ClassicButton;wait 3;offline;online").Split("\n> ");
 		Assert.Contains(Network, Buttons(screens[0]));
-		Assert.Contains("LeaderboardButton(off 555555) RateButton(off 555555) FacebookButton(off 555555) TwitterButton(off 555555) ShopButton(off 555555) WatchAdButton(off", Buttons(screens[1]));
+		Assert.Contains("LeaderboardButton(off 555555) RateButton(off 555555) FacebookButton(off 555555) TwitterButton(off 555555) SoundButton", Buttons(screens[1]));
 		Assert.Contains(Network, Buttons(screens[2]));
+		Assert.Contains("SelectLevelShopButton(off 555555) SelectLevelAdsButton(off CCCCCC)", Buttons(screens[5]));
+		Assert.Contains("SelectLevelShopButton SelectLevelAdsButton", Buttons(screens[6]));
 
 		Assert.Contains("LeaderboardButton(off", World.Play(World.NewData(World.PastTutorial), "screen", null, "--offline").Split("\n> ")[0]);
 	}
@@ -82,8 +84,10 @@ public class SettingsTests
 			Assert.True(s.Status("score") > 0);
 			for (int i = 0; i < 80 && s.Status("charge") < 10; i++) s.Move();
 			int charge = s.Status("charge");
-			s.Send("slide 1 1 right 1");
+			Session.Block?[,] before = s.Board();
+			s.Send("slide 3 1 right 1");
 			Assert.Equal(charge - 10, s.Status("charge"));
+			for (int c = 1; c <= 5; c++) Assert.Equal(before[(c + 3) % 5 + 1, 1]?.Level, s.Board()[c, 1]?.Level);
 		}
 	}
 
@@ -119,6 +123,12 @@ public class SettingsTests
 			string copy = Path.Combine(folder, Path.GetRelativePath(World.Root, file));
 			Directory.CreateDirectory(Path.GetDirectoryName(copy));
 			File.Copy(file, copy);
+		}
+		using (Process refused = World.StartIn(folder, folder, null, "--edit-scheme", "LightScheme", "textGeneral=zz"))
+		{
+			Assert.StartsWith("! textGeneral=zz: the colour is RRGGBB", refused.StandardOutput.ReadToEnd());
+			refused.WaitForExit();
+			Assert.Equal(2, refused.ExitCode);
 		}
 		foreach (string[] args in new[] { new[] { "--edit-scheme", "LightScheme", "textGeneral=123456" }, new[] { "--save-colors" } })
 			using (Process editor = World.StartIn(folder, folder, null, args))
