@@ -29,7 +29,7 @@ public class AchievementsManager : BaseManager
 			GPGSIds.achievement_reach_level_70, GPGSIds.achievement_reach_level_80, GPGSIds.achievement_reach_level_90,
 			GPGSIds.achievement_reach_level_100 };
 
-		// the reward is the number the achievement needs (suggested)
+		// the reward is the number the achievement needs
 		for (int i = 0; i < combos.Length; i++)
 		{
 			achievementsList.Add(new BaseAchievement(combos[i], "Made " + (i + 4) + " combos", i + 4, AchievementType.Combo, i + 4));

@@ -20,11 +20,6 @@ public class ActionManager
 		actionsList = new List<ActionEnum>();
 	}
 
-	public static List<ActionEnum> GetActions()
-	{
-		return actionsList;
-	}
-
 	protected static void AddAction(ActionEnum action, int value = 0)
 	{
 		actionsList.Add(action);
@@ -73,12 +68,12 @@ public class ActionManager
 		session.leveledUpCount++;
 		session.highestLevelUp = Mathf.Max(session.highestLevelUp, session.level);
 		session.IncreaseCombo(1);
-		// each level gained scores as much as the combo it is part of (suggested)
+		// each level gained scores as much as the combo it is part of
 		session.IncreaseScore(levelsGained * session.GetCombo());
 
 		if (GameModel.gameModeData.mode == GameMode.TIME_TRIAL)
 		{
-			// a level-up adds a second for each level gained (suggested)
+			// a level-up adds a second for each level gained
 			session.IncreaseTimeLeft(levelsGained);
 		}
 

@@ -8,11 +8,10 @@ using ChartboostSDK;
 /// </summary>
 public class AdsManager : BaseManager
 {
-	// suggested: a rewarded ad again four hours after the last one, an interstitial every third game over
+	// a rewarded ad again four hours after the last one, an interstitial every third game over
 	private const double HOURS_BETWEEN_REWARDED_ADS = 4;
 	private const int GAME_OVERS_BETWEEN_INTERSTITIALS = 3;
 
-	private const string UNITY_ADS_GAME_ID = "1000000";
 	private const string REWARDED_PLACEMENT = "rewardedVideo";
 	private const string INTERSTITIAL_PLACEMENT = "video";
 
@@ -22,7 +21,6 @@ public class AdsManager : BaseManager
 
 	public override void Init()
 	{
-		Advertisement.Initialize(UNITY_ADS_GAME_ID);
 		Chartboost.didCompleteRewardedVideo += OnChartboostRewardedVideo;
 
 		Initialized = true;

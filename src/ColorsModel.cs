@@ -44,25 +44,16 @@ public class ColorsModel
 	}
 
 	/// <summary>
-	/// Level 0 is an empty block, coloured by the current UI scheme; a level past the list takes the last colour.
+	/// Level 0 is an empty block, coloured by the current UI scheme.
 	/// </summary>
 	public static string GetRawColorByLevel(int level)
 	{
 		if (level == 0)
 		{
-			if (BlockResourcesController.GetInstance() != null)
-			{
-				return BlockResourcesController.GetInstance().GetDefaultGraphics().empty_block_color;
-			}
-			return new BlockGraphicsSettings().empty_block_color;
+			return BlockResourcesController.GetInstance().GetDefaultGraphics().empty_block_color;
 		}
 
-		BlockColor blockColor = GetBlockColorByLevel(level);
-		if (blockColor == null)
-		{
-			blockColor = colorsList[colorsList.Count - 1];
-		}
-		return blockColor.ColorValue;
+		return GetBlockColorByLevel(level).ColorValue;
 	}
 
 	public static Color HexToColor(string hex)

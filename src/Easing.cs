@@ -42,10 +42,6 @@ public class Easing
 				return EaseInSine;
 			case Ease.EaseOutSine:
 				return EaseOutSine;
-			case Ease.EaseInQuad:
-				return EaseInQuad;
-			case Ease.EaseOutQuad:
-				return EaseOutQuad;
 			default:
 				return Linear;
 		}

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class SelectLevelTopBlockController : MonoBehaviour
 {
-	// milestones every ten levels after the start level (suggested)
+	// milestones every ten levels after the start level
 	protected const int MILESTONE_STEP = 10;
 
 	public Image blockImage;

@@ -58,22 +58,19 @@ namespace UnityEngine
 
 	public class Canvas : Behaviour { }
 
-	public class Collider2D : Behaviour
-	{
-		public Vector2 offset { get; set; }
-	}
+	public class Collider2D : Behaviour { }
 
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size { get; set; } = Vector2.one;
 
-		internal bool Holds(Vector2 point) { return BoxHolds(transform, offset, size, point); }
+		internal bool Holds(Vector2 point) { return BoxHolds(transform, size, point); }
 
-		// Whether a box (size times lossy scale, around position plus the scaled offset) holds the point's x and y.
-		internal static bool BoxHolds(Transform at, Vector3 offset, Vector3 size, Vector2 point)
+		// Whether a box (size times lossy scale, around position) holds the point's x and y.
+		internal static bool BoxHolds(Transform at, Vector3 size, Vector2 point)
 		{
 			Vector3 scale = at.lossyScale;
-			Vector3 center = at.position + Vector3.Scale(scale, offset);
+			Vector3 center = at.position;
 			return Math.Abs(point.x - center.x) <= Math.Abs(size.x * scale.x) / 2f && Math.Abs(point.y - center.y) <= Math.Abs(size.y * scale.y) / 2f;
 		}
 	}
@@ -88,11 +85,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider : Behaviour
-	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
-	}
+	public class Collider : Behaviour { }
 
 	public struct RaycastHit
 	{
@@ -101,11 +94,11 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// A ray along the camera's axis hits the enabled 3D box that holds its x and y, nearest first.
+		// A ray along the camera's axis hits the enabled 3D unit box that holds its x and y, nearest first.
 		public static bool Raycast(Ray ray, out RaycastHit hit)
 		{
 			Collider found = Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>())
-				.Where(c => c.enabled && BoxCollider2D.BoxHolds(c.transform, c.center, c.size, ray.origin)).OrderBy(c => c.transform.position.z).FirstOrDefault();
+				.Where(c => c.enabled && BoxCollider2D.BoxHolds(c.transform, Vector3.one, ray.origin)).OrderBy(c => c.transform.position.z).FirstOrDefault();
 			hit = new RaycastHit { collider = found };
 			return found != null;
 		}

@@ -1,5 +1,5 @@
 // The host's own calls into the engine stand-in (not part of the engine's API): register scene
-// builders and prefabs, load the first scene, step frames, set touches, the mouse and the screen,
+// builders and prefabs, load the first scene, step frames, set touches and the mouse,
 // bring the network up or down, and read what is live.
 using System;
 using System.Collections.Generic;
@@ -55,8 +55,6 @@ namespace UnityEngineHost
 		public static void SetTouches(params Touch[] touches) { Input.touches = touches; }
 
 		public static void SetMouse(Vector3 position, bool held) { Input.mouse = position; Input.mouseHeld = held; }
-
-		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
 		public static void SetOnline(bool online) { VoxelBusters.NativePlugins.NetworkConnectivity.Raise(online); }
 

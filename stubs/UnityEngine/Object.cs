@@ -85,14 +85,6 @@ namespace UnityEngine
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); } }
 
-		public Scene scene
-		{
-			get
-			{
-				return new Scene(trans.root.gameObject.ownScene);
-			}
-		}
-
 		public void SetActive(bool value)
 		{
 			if (active == value) return;
@@ -147,11 +139,6 @@ namespace UnityEngine
 			if (!includeInactive && !go.activeInHierarchy) return;
 			list.AddRange(go.GetComponents<T>());
 			foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, list, includeInactive);
-		}
-
-		public static GameObject Find(string name)
-		{
-			return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 	}
 
@@ -213,7 +200,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
 
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
 		public void Invoke(string methodName, float time) { StartCoroutine(InvokeAfter(methodName, time)); }
 

@@ -69,8 +69,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; internal set; } = 1080;
-		public static int height { get; internal set; } = 1920;
+		public static int width { get; } = 1080;
+		public static int height { get; } = 1920;
 	}
 
 	public enum RuntimePlatform
@@ -154,7 +154,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") { return HasKey(key) ? Convert.ToString(Values[key]) : defaultValue; }
 		public static void SetInt(string key, int value) { Values[key] = value; Save(); }
 		public static void SetString(string key, string value) { Values[key] = value; Save(); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values, Formatting.Indented)); }
 	}
 

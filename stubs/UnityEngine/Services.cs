@@ -75,8 +75,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static void Initialize(string gameId) { }
-
 		public static void Show(string placementId, ShowOptions options)
 		{
 			Console.Out.WriteLine("[ad] " + placementId);

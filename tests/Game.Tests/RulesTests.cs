@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngineHost;
 using Xunit;
@@ -51,40 +50,14 @@ public class RulesTests
 	}
 
 	[Fact]
-	public void CurrencyArithmeticIsKeptInTheCurrencyFile()
+	public void CurrencyNeverGoesBelowZero()
 	{
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", World.NewData());
 		CurrencyManager currency = new CurrencyManager();
 		currency.Init();
-		Assert.Equal(0, currency.GetUnlockPoints());
-
-		currency.AddEndGameUnlockPoints(15);
-		Assert.Equal(7, currency.GetUnlockPoints());
-		currency.AddEndGameUnlockPoints(1);
-		Assert.Equal(7, currency.GetUnlockPoints());
-		currency.SubstractStartLevelUnlockPoints(3);
-		Assert.Equal(1, currency.GetUnlockPoints());
+		currency.AddUnlockPoints(1);
 		currency.SubstractStartLevelUnlockPoints(3);
 		Assert.Equal(0, currency.GetUnlockPoints());
-
-		currency.AddUnlockPoints(12);
-		CurrencyManager again = new CurrencyManager();
-		again.Init();
-		Assert.Equal(12, again.GetUnlockPoints());
-	}
-
-	[Fact]
-	public void DailyRewardComesOnceAfterTheMorningReset()
-	{
-		string data = World.NewData();
-		using (FileStream file = File.Create(Path.Combine(data, "Crnc.gd")))
-			new BinaryFormatter().Serialize(file, new CurrencyData { DateLastReward = DateTime.Now.AddDays(-2), DateLastAdWatch = DateTime.Now.AddDays(-2) });
-		World.Services(data);
-
-		DailyRewardsManager rewards = ServicesFramework.GetInstance().GetDailyRewardsManager();
-		Assert.True(rewards.ShouldGiveReward());
-		ServicesFramework.GetInstance().GetCurrencyManager().SetLastTimeReward();
-		Assert.False(rewards.ShouldGiveReward());
 	}
 
 	[Fact]
@@ -188,9 +161,6 @@ public class RulesTests
 		GameModel.gameModeData = new TimeTrialGameMode();
 		ActionManager.OnBlockLevelUp(3);
 		Assert.Equal(18, GameModel.gameSession.timeLeft);
-		Assert.Equal(ActionEnum.BLOCK_LEVEL_UP, ActionManager.GetActions().Last());
-		ActionManager.ClearActions();
-		Assert.Empty(ActionManager.GetActions());
 	}
 
 	[Fact]

@@ -26,19 +26,21 @@ public class ServicesTests
 	const string AnotherTimeTrial = "press GameOverRestartButton;wait 3;press SelectLevelPlayButton;wait 22;wait 4";
 
 	[Fact]
-	public void GameOversPayHalfTheLevelAndTheDailyRewardOnce()
+	public void GameOversPayHalfTheLevelTheDailyRewardOnceAndAnInterstitialEveryThird()
 	{
 		string data = World.NewData(World.PastTutorial);
 		WriteCurrency(data, new CurrencyData { DateLastReward = DateTime.Now.AddDays(-2), DateLastAdWatch = DateTime.Now });
-		string[] screens = World.Play(data, TimeTrialToGameOver + ";" + AnotherTimeTrial).Split("\n> ");
+		string[] screens = World.Play(data, TimeTrialToGameOver + ";" + AnotherTimeTrial + ";" + AnotherTimeTrial).Split("\n> ");
 		Assert.Contains("dialog: GameOverDialog", screens[7]);
 		Assert.Contains("GameOverLevel: 5 ", screens[6] + screens[7]);
 		Assert.Contains("currency 4 ", screens[7]);
 		Assert.Contains("dialog: GameOverDialog", screens[12]);
 		Assert.Contains("currency 6 ", screens[12]);
+		int shown = Assert.Single(Enumerable.Range(0, screens.Length), i => screens[i].Contains("[ad] video"));
+		Assert.True(shown > 12, "the interstitial came before the third game over");
 
-		Assert.Contains("currency 6 ", World.Play(data, "screen"));
-		Assert.Equal(6, ReadCurrency(data).UnlockPoints);
+		Assert.Contains("currency 8 ", World.Play(data, "screen"));
+		Assert.Equal(8, ReadCurrency(data).UnlockPoints);
 	}
 
 	[Fact]
@@ -62,14 +64,6 @@ public class ServicesTests
 		Assert.Contains("[ad] chartboost rewarded video", screens[3]);
 		Assert.Contains("currency 20 ", screens[3]);
 		Assert.Equal(AdProvider.UnityAds, ReadCurrency(data).AdProvider);
-	}
-
-	[Fact]
-	public void InterstitialShowsAtEveryThirdGameOver()
-	{
-		string[] screens = World.Play(World.NewData(World.PastTutorial), TimeTrialToGameOver + ";" + AnotherTimeTrial + ";" + AnotherTimeTrial).Split("\n> ");
-		int shown = Assert.Single(Enumerable.Range(0, screens.Length).Where(i => screens[i].Contains("[ad] video")));
-		Assert.True(shown > 12, "the interstitial came before the third game over");
 	}
 
 	[Fact]

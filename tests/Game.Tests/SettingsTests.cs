@@ -71,7 +71,7 @@ public class SettingsTests
 		ServicesFramework.GetInstance().GetUISchemeManager().SetUIScheme(UISchemeType.LightScheme);
 		Assert.Equal("F2F2F2", ColorsModel.ColorToHex(Camera.main.backgroundColor));
 		Assert.Equal("DDDDDD", BlockResourcesController.GetInstance().GetDefaultGraphics().empty_block_color);
-		Assert.Equal("F2F2F2", ColorsModel.ColorToHex(GameObject.Find("Background").GetComponent<UnityEngine.UI.Image>().color));
+		Assert.Equal("F2F2F2", ColorsModel.ColorToHex(Host.LiveObjects().First(g => g.name == "Background").GetComponent<UnityEngine.UI.Image>().color));
 	}
 
 	[Fact]
