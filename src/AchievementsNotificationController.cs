@@ -47,9 +47,10 @@ public class AchievementsNotificationController : MonoBehaviour {
         achievementNameText.text = achievement.Name;
         rewardText.text = "+" + achievement.Reward.ToString();
 
-        // A second call replaces the texts immediately and starts another coroutine without
-        // stopping the first.
-        StartCoroutine(ShowNotificationCoroutine());
+        // A second call replaces the texts immediately and starts the coroutine over, so its
+        // hold is timed from the latest notification.
+        StopCoroutine("ShowNotificationCoroutine");
+        StartCoroutine("ShowNotificationCoroutine");
     }
 
     private IEnumerator ShowNotificationCoroutine() {

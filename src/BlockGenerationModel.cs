@@ -150,13 +150,13 @@ public class BlockGenerationModel {
 		} else {
 			randomChance -= SPAWN_OBSTACLE_PERCENT_CHANCE;
 		}
-		if (randomChance > 0 && randomChance < (SPAWN_HEAVY_PERCENT_CHANCE 		* initialMultiplyer) && GameModel.gameSession.level >= MINIMUM_LEVEL_FOR_HEAVY && GameBoardController.GetInstance().GetBoardDataListByType(BlockType.HEAVY).Count < MAXIMUM_HEAVY_COUNT_ON_BOARD) {
+		if (newType == BlockType.STANDARD && randomChance > 0 && randomChance < (SPAWN_HEAVY_PERCENT_CHANCE 		* initialMultiplyer) && GameModel.gameSession.level >= MINIMUM_LEVEL_FOR_HEAVY && GameBoardController.GetInstance().GetBoardDataListByType(BlockType.HEAVY).Count < MAXIMUM_HEAVY_COUNT_ON_BOARD) {
 			newType = BlockType.HEAVY;
 			SPAWN_HEAVY_PERCENT_CHANCE = 0;
 		} else {
 			randomChance -= SPAWN_HEAVY_PERCENT_CHANCE;
 		}
-		if (randomChance > 0 && randomChance < (SPAWN_BOMB_PERCENT_CHANCE 	* initialMultiplyer) && GameModel.gameSession.level >= MINIMUM_LEVEL_FOR_BOMB && !initialLoad) {
+		if (newType == BlockType.STANDARD && randomChance > 0 && randomChance < (SPAWN_BOMB_PERCENT_CHANCE 	* initialMultiplyer) && GameModel.gameSession.level >= MINIMUM_LEVEL_FOR_BOMB && !initialLoad) {
 			newType = BlockType.BOMB;
 			SPAWN_BOMB_PERCENT_CHANCE = 0;
 		} else {
@@ -213,6 +213,10 @@ public class BlockGenerationModel {
 				List<int> obstacleLevels = new List<int>();
 				bool hasFreeSpot = false;
 
+				foreach (BlockData dataoo in obstacleBlocks) {
+					obstacleLevels.Add(dataoo.level);
+				}
+
 				for (int i = minRange; i <= maxRange; i++) {
 					if (obstacleLevels.Contains(i) == false) {
 						hasFreeSpot = true;
@@ -224,10 +228,6 @@ public class BlockGenerationModel {
 					level = Random.Range(minRange, maxRange);
 
 					int maxSpots = maxRange - minRange;
-
-					foreach (BlockData dataoo in obstacleBlocks) {
-						obstacleLevels.Add(dataoo.level);
-					}
 
 					if (obstacleLevels.Contains(level) && maxSpots != obstacleLevels.Count) {
 						level = GenerateRandomBlockLevel(blockType);

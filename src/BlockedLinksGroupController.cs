@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 public class BlockedLinksGroupController : MonoBehaviour
 {
@@ -10,6 +11,7 @@ public class BlockedLinksGroupController : MonoBehaviour
 	public Color32 blockedColor;
 
 	private BlockedLinksData currentData = new BlockedLinksData();
+	private Dictionary<GameObject, Coroutine> fades = new Dictionary<GameObject, Coroutine>();
 
 	private void Awake () 
     {
@@ -84,7 +86,8 @@ public class BlockedLinksGroupController : MonoBehaviour
 
 	public void HideBlockedLink(GameObject target)
 	{
-		StartCoroutine(HideBlockedLinkCoroutine(target));
+		StopFade(target);
+		fades[target] = StartCoroutine(HideBlockedLinkCoroutine(target));
 	}
 
 	public IEnumerator HideBlockedLinkCoroutine(GameObject target)
@@ -113,7 +116,17 @@ public class BlockedLinksGroupController : MonoBehaviour
 
 	public void ShowBlockedLink(GameObject target)
 	{
-		StartCoroutine(ShowBlockedLinkCoroutine(target));
+		StopFade(target);
+		fades[target] = StartCoroutine(ShowBlockedLinkCoroutine(target));
+	}
+
+	// A link switched again within its fade stops the earlier fade, which would otherwise finish later.
+	private void StopFade(GameObject target)
+	{
+		if (fades.ContainsKey(target))
+		{
+			StopCoroutine(fades[target]);
+		}
 	}
 
 	public IEnumerator ShowBlockedLinkCoroutine(GameObject target)

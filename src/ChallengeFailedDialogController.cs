@@ -61,10 +61,12 @@ public class ChallengeFailedDialogController : MonoBehaviour
 			newScale.y = Easing.EaseInQuad (startingScale.y, finalObjectScale.y, elapsedTime);
 			newScale.z = Easing.EaseInQuad (startingScale.z, finalObjectScale.z, elapsedTime);
 			rewardsText.transform.localScale = newScale;
+			goalHolder.transform.localScale = newScale;
 			elapsedTime += Time.deltaTime / 0.2f;
 			yield return null;
 		}
 		rewardsText.transform.localScale = finalObjectScale;
+		goalHolder.transform.localScale = finalObjectScale;
 		startingScale = restartButton.transform.localScale;
 		finalObjectScale = hiddenObjectScale;
 		elapsedTime = 0.0f;
@@ -74,10 +76,12 @@ public class ChallengeFailedDialogController : MonoBehaviour
 			newScale.y = Easing.EaseInQuad (startingScale.y, finalObjectScale.y, elapsedTime);
 			newScale.z = Easing.EaseInQuad (startingScale.z, finalObjectScale.z, elapsedTime);
 			restartButton.transform.localScale = newScale;
+			menuButton.transform.localScale = newScale;
 			elapsedTime += Time.deltaTime / 0.2f;
 			yield return null;
 		}
 		restartButton.transform.localScale = finalObjectScale;
+		menuButton.transform.localScale = finalObjectScale;
 		yield return null;
 	}
 
@@ -94,6 +98,7 @@ public class ChallengeFailedDialogController : MonoBehaviour
 		menuButton.transform.localScale = visibleObjectScale;
 		restartButton.transform.localScale = visibleObjectScale;
 		rewardsText.transform.localScale = visibleObjectScale;
+		goalHolder.transform.localScale = visibleObjectScale;
 	}
 
 	public IEnumerator ShowCoroutine ()

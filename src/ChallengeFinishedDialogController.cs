@@ -68,6 +68,7 @@ public class ChallengeFinishedDialogController : MonoBehaviour
 
 	public void ShowInstant ()
 	{
+		restartButton.transform.localScale = visibleObjectScale;
 		menuButton.transform.localScale = visibleObjectScale;
 		nextChallengeText.transform.localScale = visibleObjectScale;
 		nextChallengeButton.transform.localScale = visibleObjectScale;
@@ -168,6 +169,7 @@ public class ChallengeFinishedDialogController : MonoBehaviour
 			nextChallengeText.text = nextChallenge.GetBlockColor().GetFullNameWithLevelRichText (40);
 			nextChallengeText.color = nextChallenge.GetBlockColor ().GetUnityColor (); 
 			nextChallengeButton.GetComponent<ButtonColorTransitionController> ().UpdateColorInstant(ColorsModel.GetColorByLevel(nextChallenge.index));
+			nextChallengeButton.GetComponent<Button> ().interactable = true;
 
 			nextChallengeGoalImage.color = nextChallenge.GetGoalColor ().GetUnityColor ();
 			nextChallengeGoalText.color = nextChallenge.GetGoalColor ().GetUnityColor ();

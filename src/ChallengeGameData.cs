@@ -126,7 +126,7 @@ public class ChallengeGameData : IGameModeData {
 		}
 		text += "\n";
 		text += "Blocked Links list: \n";
-		for (int i = 0; i < blockedLinks.Count; i++) {
+		for (int i = 0; blockedLinks != null && i < blockedLinks.Count; i++) {
 			text += blockedLinks[i] + " , ";
 		}
 		text += "\n";

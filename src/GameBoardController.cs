@@ -497,6 +497,12 @@ public class GameBoardController : MonoBehaviour
 
 	protected void ResetBoard()
 	{
+		elementsList.Clear();
+		elementsDict.Clear();
+		realPosList.Clear();
+		realPosDict.Clear();
+		boardPosDict.Clear();
+
 		while (transform.childCount > 0)
 		{
 			Transform child = transform.GetChild(0);
@@ -931,11 +937,11 @@ public class GameBoardController : MonoBehaviour
 		switch (value.direction)
 		{
 			case SlideDirection.Vertical:
-				minSlidePos = new Vector2(value.boardPos.x, columns);
+				minSlidePos = new Vector2(value.boardPos.x, rows);
 				maxSlidePos = new Vector2(value.boardPos.x, 1);
 				break;
 			case SlideDirection.Horizontal:
-				minSlidePos = new Vector2(rows, value.boardPos.y);
+				minSlidePos = new Vector2(columns, value.boardPos.y);
 				maxSlidePos = new Vector2(1, value.boardPos.y);
 				break;
 		}

@@ -22,8 +22,8 @@ public class GameSessionData {
     public int timeLeft = TIME_TRIAL_STARTING_TIME;
 	public int currentCombo = 0;
 	public int maxCombo = 0;
-	public List<BlockData> blocksList;
-	public List<BlockData> pipelineList;
+	public List<BlockData> blocksList = new List<BlockData>();
+	public List<BlockData> pipelineList = new List<BlockData>();
 
 	public GameSessionData (GameMode value) {
 		gameMode = value;

@@ -22,7 +22,7 @@ public class GestureData : IUserInputData
         }
 
         this.target2D = touches[0].target2D;
-        this.target3D = touches[1].target3D;
+        this.target3D = touches[0].target3D;
 
         this.id = (int)UnityEngine.Random.Range(0, 10000);
 

@@ -21,7 +21,7 @@ public class LeaderboardButtonController : MonoBehaviour {
             ServicesFramework.GetInstance().GetGooglePlayServicesManager().ShowTopScoreLeaderboard(
                 GetGameModeForPageIndex(ScrollSnap.instance.currentPageIndex));
         }
-        else {
+        else if (ServicesFramework.GetInstance().GetGooglePlayServicesManager() != null) {
             ServicesFramework.GetInstance().GetGooglePlayServicesManager().SignIn();
         }
     }

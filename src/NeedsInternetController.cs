@@ -32,8 +32,8 @@ public class NeedsInternetController : MonoBehaviour {
         ConnectivityManager.OnConnectivityChanged += HandleControl;
     }
 
-    void OnDisable() {
-        Debug.Log("NeedsInternetController: OnDisable");
+    void OnDestroy() {
+        Debug.Log("NeedsInternetController: OnDestroy");
         // Both subscriptions made in Start are removed here.
         ConnectivityManager.OnConnectionStatusChecked -= HandleControl;
         ConnectivityManager.OnConnectivityChanged -= HandleControl;
@@ -58,8 +58,8 @@ public class NeedsInternetController : MonoBehaviour {
 
         if (isConnected) {
 
-            colorTransitionController.UpdateColorInstant();
             colorTransitionController.blockColorChange = false;
+            colorTransitionController.UpdateColorInstant();
             button.interactable = true;
         }
         else {

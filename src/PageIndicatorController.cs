@@ -19,6 +19,7 @@ public class PageIndicatorController : MonoBehaviour {
         }
 
         animationDuration = duration;
+        active = true;
 
         StopCoroutine("ActivateCoroutine");
         StopCoroutine("DeactivateCoroutine");
@@ -107,6 +108,7 @@ public class PageIndicatorController : MonoBehaviour {
         }
 
         animationDuration = duration;
+        active = false;
 
         StopCoroutine("ActivateCoroutine");
         StopCoroutine("DeactivateCoroutine");
@@ -123,6 +125,10 @@ public class PageIndicatorController : MonoBehaviour {
         Vector3 startingScale = transform.localScale;
 
         Vector3 finalAnimateScale = passiveScale;
+
+        if (animationDuration == -1) {
+            animationDuration = 0.2f;
+        }
 
         while (elapsedTime <= 1) {
             Vector3 newScale = finalAnimateScale;

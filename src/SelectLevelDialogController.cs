@@ -52,6 +52,17 @@ public class SelectLevelDialogController : MonoBehaviour
 
 		public void ShowInstant(){
 			selectLevelTopBlockController.LoadData ();			
+			leaderboardButton.transform.localScale = visibleObjectScale;
+			menuButton.transform.localScale = visibleObjectScale;
+			shopButton.transform.localScale = visibleObjectScale;
+			adsButton.transform.localScale = visibleObjectScale;
+			levelNameText.transform.localScale = visibleObjectScale;
+			currencyHolder.transform.localScale = visibleObjectScale;
+			quoteText.transform.localScale = visibleObjectScale;
+			levelCostHolder.transform.localScale = visibleObjectScale;
+			selectLevelTopBlockController.gameObject.transform.localScale = visibleObjectScale;
+			previousMilestoneButton.transform.localScale = visibleObjectScale;
+			nextMilestoneButton.transform.localScale = visibleObjectScale;
 		}
 
 		private IEnumerator ShowCoroutine(){			

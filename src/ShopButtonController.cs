@@ -23,9 +23,13 @@ public class ShopButtonController : MonoBehaviour {
             ServicesFramework.OnServicesInitialized += SetInteractableInternal;
         }
 
-        // Connectivity changes set the state from connection status alone, without checking IAP
-        // initialisation again.
+        // Connectivity changes set the state again, IAP initialisation included.
         ConnectivityManager.OnConnectivityChanged += HandleControl;
+    }
+
+    void OnDestroy() {
+        ServicesFramework.OnServicesInitialized -= SetInteractableInternal;
+        ConnectivityManager.OnConnectivityChanged -= HandleControl;
     }
 
     private void SetInteractableInternal() {
@@ -38,7 +42,7 @@ public class ShopButtonController : MonoBehaviour {
     }
 
     void HandleControl(bool isConnected) {
-        SetInteractable(isConnected);
+        SetInteractableInternal();
     }
 
     public void SetInteractable(bool value) {
@@ -58,8 +62,8 @@ public class ShopButtonController : MonoBehaviour {
         shopButton.interactable = value;
 
         if (value) {
-            buttonColorController.UpdateColorInstant();
             buttonColorController.blockColorChange = false;
+            buttonColorController.UpdateColorInstant();
         }
         else {
             // Grey is applied instantly, before blocking, so the blocked controller does not

@@ -112,8 +112,8 @@ public class StorageManager : MonoBehaviour
 
 	public static GameSessionData GetGameData(GameMode gameMode)
 	{
-		// Check if save file exists.
-		if(File.Exists(GetFullPath()))
+		// Check if save file exists, or the game is saved to PlayerPrefs.
+		if(!GetUseFileStorage() || File.Exists(GetFullPath()))
 		{
 			GameSessionData _gameData = ReadPlayerData().GetGameDataByMode(gameMode);
 

@@ -77,7 +77,7 @@ public class TimeFabric: MonoBehaviour
 			}
 			else
 			{
-				speed += Time.deltaTime / lerpDuration;
+				speed += Time.unscaledDeltaTime / lerpDuration;
 			}
 
 			// Set time scale.
@@ -176,7 +176,7 @@ public class TimeFabric: MonoBehaviour
 		
 		yield return new WaitForSeconds(delay);
 		
-		SetTime(newTime, 0);
+		SetTime(newTime, duration);
 	}
 	
 	/// <summary>

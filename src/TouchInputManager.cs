@@ -113,6 +113,8 @@ public class TouchInputManager : UserInputManager {
 			}
 		}
 
+		CheckForGestures();
+
 		foreach (int index in notUpdateTouches) {
 			RemoveTouch(index);
 		}

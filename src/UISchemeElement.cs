@@ -21,7 +21,7 @@ public class UISchemeElement : MonoBehaviour
 
 	public UIType uiType;
 
-	private void Awake()
+	private void OnEnable()
 	{
 		UISchemeManager.AdjustUIScheme += ChangeColor;
 	}

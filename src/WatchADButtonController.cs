@@ -37,13 +37,17 @@ public class WatchADButtonController : MonoBehaviour {
             ServicesFramework.OnServicesInitialized += SetInteractableInternal;
         }
 
-        // Connectivity changes set the state from connection status alone, without checking
-        // ShouldShowAds again.
+        // Connectivity changes set the state again, ShouldShowAds included.
         ConnectivityManager.OnConnectivityChanged += HandleControl;
     }
 
+    void OnDestroy() {
+        ServicesFramework.OnServicesInitialized -= SetInteractableInternal;
+        ConnectivityManager.OnConnectivityChanged -= HandleControl;
+    }
+
     void HandleControl(bool isConnected) {
-        SetInteractable(isConnected);
+        SetInteractableInternal();
     }
 
     public void ShowRewardedAd() {
@@ -74,8 +78,8 @@ public class WatchADButtonController : MonoBehaviour {
         watchAdButton.interactable = value;
 
         if (value) {
-            buttonColorController.UpdateColorInstant();
             buttonColorController.blockColorChange = false;
+            buttonColorController.UpdateColorInstant();
 
             // The ExtraCurrency badge's visibility always matches whether the button is
             // interactable.

@@ -14,6 +14,7 @@ namespace UnityEngine
 
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
+		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
@@ -21,11 +22,12 @@ namespace UnityEngine
 		internal static void Advance()
 		{
 			frameCount++;
+			unscaledDeltaTime = FrameSeconds;
 			deltaTime = FrameSeconds * timeScale;
 			time += deltaTime;
 		}
 
-		internal static void Reset() { time = 0; deltaTime = 0; timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0; }
+		internal static void Reset() { time = 0; deltaTime = 0; unscaledDeltaTime = 0; timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0; }
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }

@@ -80,6 +80,14 @@ public class RulesTests
 		foreach (string id in new[] { GPGSIds.achievement_seven_blocks_chain, GPGSIds.achievement_made_6_combos, GPGSIds.achievement_reach_level_20 })
 			Assert.DoesNotContain(id, reported);
 		Assert.Equal(6 + 4 + 5 + 10 + 1 + 2 + 3, ServicesFramework.GetInstance().GetCurrencyManager().GetUnlockPoints());
+
+		// A second notification within the hold keeps the panel up for its own hold.
+		AchievementsNotificationController notification = AchievementsNotificationController.GetInstance();
+		Host.Advance(1f);
+		float shown = notification.GetComponent<RectTransform>().localPosition.y;
+		notification.ShowNotification(new BaseAchievement("second", "Second", 1, AchievementType.Combo, 7));
+		Host.Advance(1.5f);
+		Assert.Equal(shown, notification.GetComponent<RectTransform>().localPosition.y);
 	}
 
 	[Fact]
@@ -99,6 +107,17 @@ public class RulesTests
 		BlockData wrong = new BlockData();
 		wrong.SetBlockedLinks("11");
 		Assert.Equal(0, wrong.GetBlockedLinksData().GetBlockedLinksCount());
+
+		// A link switched off and on again within its fade stays shown.
+		World.GameScene(World.NewData());
+		BlockedLinksGroupController group = (GameObject.Instantiate(Resources.Load(PrefabsModel.BlockElement)) as GameObject).GetComponentsInChildren<BlockedLinksGroupController>(true)[0];
+		foreach (bool top in new[] { true, false, true })
+		{
+			group.SetBlockActive(new BlockedLinksData { top = top });
+			Host.Step(3);
+		}
+		Host.Advance(1f);
+		Assert.True(group.topBlockLink.activeSelf);
 	}
 
 	[Fact]
@@ -213,6 +232,7 @@ public class RulesTests
 		Assert.Equal(9, GameModel.gameSession.level);
 		Assert.Equal(new Vector2(2, 3), GameModel.gameSession.blocksList[0].position);
 		Assert.Equal(GameMode.CLASSIC, GameModel.gameSession.gameMode);
+		Assert.Equal(42, StorageManager.GetGameData(GameMode.CLASSIC).score);
 
 		Assert.True(StorageManager.LoadGameData(GameMode.TIME_TRIAL));
 		Assert.True(GameModel.gameSession.IsEmpty());
@@ -226,6 +246,6 @@ public class RulesTests
 		File.WriteAllText(StorageManager.GetFullPath(), "not a save");
 		PlayerData player = StorageManager.ReadPlayerData();
 		Assert.Equal(GameMode.CLASSIC, player.classicGameSessionData.gameMode);
-		Assert.Null(player.classicGameSessionData.blocksList);
+		Assert.Empty(player.classicGameSessionData.blocksList);
 	}
 }

@@ -48,13 +48,14 @@ public class ServicesTests
 	{
 		string data = World.NewData(World.PastTutorial);
 		File.WriteAllText(Path.Combine(data, "PlayerData.gd"), "{\"classicGameSessionData\":{\"gameModeValue\":0,\"allTimeHighestLevel\":20}}");
-		string[] screens = World.Play(data, "press ClassicButton;wait 3;press SelectLevelAdsButton;press SelectLevelAdsButton;press SelectLevelMenuButton;wait 3;press ClassicButton;wait 3").Split("\n> ");
+		string[] screens = World.Play(data, "press ClassicButton;wait 3;press SelectLevelAdsButton;press SelectLevelAdsButton;press SelectLevelMenuButton;wait 3;press ClassicButton;wait 3;offline;online").Split("\n> ");
 		Assert.Contains("[ad] rewardedVideo", screens[3]);
 		Assert.Contains("currency 10 ", screens[3]);
 		Assert.Contains("Currency: 10 ", screens[3]);
 		Assert.DoesNotContain("[ad]", screens[4]);
 		Assert.Contains("currency 10 ", screens[4]);
 		Assert.Contains("SelectLevelAdsButton(off CCCCCC)", screens[8]);
+		Assert.Contains("SelectLevelAdsButton(off CCCCCC)", screens[10]);
 
 		CurrencyData currency = ReadCurrency(data);
 		Assert.Equal(AdProvider.Chartboost, currency.AdProvider);

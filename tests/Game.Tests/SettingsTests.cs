@@ -68,6 +68,9 @@ public class SettingsTests
 		Host.Step();
 		Assert.Equal("333333", BlockResourcesController.GetInstance().GetDefaultGraphics().empty_block_color);
 
+		GameObject background = Host.LiveObjects().First(g => g.name == "Background");
+		background.SetActive(false);
+		background.SetActive(true);
 		ServicesFramework.GetInstance().GetUISchemeManager().SetUIScheme(UISchemeType.LightScheme);
 		Assert.Equal("F2F2F2", ColorsModel.ColorToHex(Camera.main.backgroundColor));
 		Assert.Equal("DDDDDD", BlockResourcesController.GetInstance().GetDefaultGraphics().empty_block_color);
@@ -110,7 +113,17 @@ public class SettingsTests
 		Host.Advance(0.5f);
 		Assert.Equal(1f, Time.timeScale, 3);
 		Host.Advance(0.6f);
+		Assert.InRange(Time.timeScale, 0.1001f, 0.999f);
+		Host.Advance(1f);
 		Assert.Equal(0.1f, Time.timeScale, 3);
+
+		// From a stop, normal time comes back over the duration.
+		TimeFabric.ModifyTime(TimeFabric.STOP);
+		Host.Step();
+		Assert.Equal(0f, Time.timeScale, 3);
+		TimeFabric.ModifyTime(TimeFabric.NORMAL, 0.5f);
+		Host.Advance(2f);
+		Assert.Equal(1f, Time.timeScale, 3);
 	}
 
 	[Fact]
@@ -142,5 +155,21 @@ public class SettingsTests
 		Assert.Equal(new[] { "            \"TextGeneralColorHex\": \"123456\"," }, after.Except(before));
 		Assert.Equal(before.Length, after.Length);
 		Assert.Equal(File.ReadAllText(Path.Combine(resources, "Colors/Colors.json")), File.ReadAllText(Path.Combine(folder, "Assets/Resources/Colors/Colors.json")));
+	}
+
+	[Fact]
+	public void TwoFingerTapIsDispatchedAsAGesture()
+	{
+		World.GameScene(World.NewData());
+		Host.Step();
+		int taps = 0;
+		UserInputManager.AddListener(TouchInput.DOUBLE_FINGER_TAP, data => taps++);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+		{
+			Host.SetTouches(new Touch { fingerId = 0, phase = phase }, new Touch { fingerId = 1, phase = phase, position = new Vector2(50, 0) });
+			Host.Step();
+		}
+		Host.SetTouches();
+		Assert.Equal(1, taps);
 	}
 }
