@@ -54,7 +54,8 @@ public class AnimatingDialogController : MonoBehaviour {
     }
 
     public void Show() {
-        // Only a running show is restarted here. A running hide is not stopped.
+        // A running hide is stopped and a running show restarted.
+        StopCoroutine("AnimateHideMove");
         StopCoroutine("AnimateShowMove");
         StartCoroutine("AnimateShowMove");
     }

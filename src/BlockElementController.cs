@@ -114,7 +114,7 @@ public class BlockElementController : MonoBehaviour
 		transform.localScale = finalScale;
 
 		startingScale = transform.localScale;
-		finalScale = new Vector3(initialBlockAnimatedScale.x * 1.0f, initialBlockAnimatedScale.x * 1.0f, startingScale.z);
+		finalScale = new Vector3(initialBlockAnimatedScale.x * 1.0f, initialBlockAnimatedScale.y * 1.0f, startingScale.z);
 
 		elapsedTime = 0;
 		while (elapsedTime <= 1) {
@@ -352,7 +352,7 @@ public class BlockElementController : MonoBehaviour
 		transform.localScale = finalScale;
 
 		startingScale = transform.localScale;
-		finalScale = new Vector3(initialBlockAnimatedScale.x * 1.0f, initialBlockAnimatedScale.x * 1.0f, startingScale.z);
+		finalScale = new Vector3(initialBlockAnimatedScale.x * 1.0f, initialBlockAnimatedScale.y * 1.0f, startingScale.z);
 
 		elapsedTime = 0;
 		while (elapsedTime <= 1) {
@@ -430,7 +430,7 @@ public class BlockElementController : MonoBehaviour
 		transform.localScale = finalScale;
 
 		startingScale = transform.localScale;
-		finalScale = new Vector3(initialBlockAnimatedScale.x * 1.0f, initialBlockAnimatedScale.x * 1.0f, startingScale.z);
+		finalScale = new Vector3(initialBlockAnimatedScale.x * 1.0f, initialBlockAnimatedScale.y * 1.0f, startingScale.z);
 
 		elapsedTime = 0;
 		while (elapsedTime <= 1) {
@@ -466,7 +466,7 @@ public class BlockElementController : MonoBehaviour
 		PlayOnLevelUpSoundEffect ();
 
 		startingScale = transform.localScale;
-		finalScale = new Vector3(initialBlockAnimatedScale.x * 1.0f, initialBlockAnimatedScale.x * 1.0f, startingScale.z);
+		finalScale = new Vector3(initialBlockAnimatedScale.x * 1.0f, initialBlockAnimatedScale.y * 1.0f, startingScale.z);
 
 		elapsedTime = 0;
 		while (elapsedTime <= 1) {

@@ -153,11 +153,6 @@ public class BlockLinkController : MonoBehaviour
 		Vector3 startingPos = transform.localPosition;
 		Vector3 finalPos = transform.localPosition;
 
-		if(Vector3.Distance(startingPos, finalPos) > 0)
-		{
-			GetComponent<SpriteRenderer>().sortingOrder = -2;
-		}
-
 		switch(position)
 		{
 		case LinkPosition.TOP:
@@ -172,6 +167,11 @@ public class BlockLinkController : MonoBehaviour
 		case LinkPosition.BOTTOM:
 			finalPos.y = visiblePosValue;
 			break;
+		}
+
+		if(Vector3.Distance(startingPos, finalPos) > 0)
+		{
+			GetComponent<SpriteRenderer>().sortingOrder = -2;
 		}
 
 		float elapsedTime = 0;

@@ -61,7 +61,7 @@ public class MouseData : IUserInputData
 	}
 	
 	public Vector2 GetPreLastPosition() {
-		if (positionsList.Count > 2) {
+		if (positionsList.Count > 1) {
 			return positionsList[positionsList.Count - 2];
 		}
 		

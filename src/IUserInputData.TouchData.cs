@@ -58,7 +58,7 @@ public class TouchData : IUserInputData
 	}
 	
 	public Vector2 GetPreLastPosition() {
-		if (positionsList.Count > 2) {
+		if (positionsList.Count > 1) {
 			return positionsList[positionsList.Count - 2];
 		}
 		

@@ -98,6 +98,9 @@ public class PageIndicatorContentController : MonoBehaviour {
         }
 
         mask.GetComponent<RectTransform>().localPosition = finalPos;
+        Vector3 finalBackPos = startingBackPos;
+        finalBackPos.x = finalPos.x * -1;
+        background.GetComponent<RectTransform>().localPosition = finalBackPos;
         mask.GetComponent<Image>().color = colors[indicatorIndex];
         titleText.color = colors[indicatorIndex];
 

@@ -39,11 +39,10 @@ public class Storage {
 		if (File.Exists(Application.persistentDataPath + PInfoFile))
 		{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(Application.persistentDataPath + PInfoFile, FileMode.Open);
-			
-			playerInfo = (PlayerData) bf.Deserialize(file);
-			
-			file.Close();
+			using (FileStream file = File.Open(Application.persistentDataPath + PInfoFile, FileMode.Open))
+			{
+				playerInfo = (PlayerData) bf.Deserialize(file);
+			}
 			return true;
 		}
 		else

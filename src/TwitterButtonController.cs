@@ -30,6 +30,10 @@ public class TwitterButtonController : MonoBehaviour {
         }
     }
 
+    void OnDestroy() {
+        ServicesFramework.OnServicesInitialized -= Init;
+    }
+
     public void PostTweet() {
         ServicesFramework.GetInstance().GetTwitterManager().ShareScreenshotOnTwitter();
     }
