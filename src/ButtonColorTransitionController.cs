@@ -68,6 +68,20 @@ public class ButtonColorTransitionController : MonoBehaviour {
         UpdateColorInstant();
     }
 
+    /// <summary>
+    /// Blocks further changes and tints the Image at once, stopping a running fade. The recorded
+    /// colour stays, so the next unblocked UpdateColorInstant() brings it back.
+    /// </summary>
+    public void BlockWithColor(Color color) {
+        StopCoroutine("UpdateColorCoroutine");
+        blockColorChange = true;
+
+        if (targetGraphic == null) {
+            targetGraphic = GetComponent<Image>();
+        }
+        targetGraphic.color = color;
+    }
+
     IEnumerator UpdateColorCoroutine() {
         float elapsedTime = 0f;
         // Starting from the colour on screen lets an interrupted fade carry on without a jump.

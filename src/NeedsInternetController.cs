@@ -63,10 +63,9 @@ public class NeedsInternetController : MonoBehaviour {
             button.interactable = true;
         }
         else {
-            // Grey is applied instantly, before blocking, because once blocked UpdateColor only
-            // stores the colour.
-            colorTransitionController.UpdateColor(c, 0f);
-            colorTransitionController.blockColorChange = true;
+            // Grey goes straight to the Image, so the colour recorded for the enabled button is
+            // kept.
+            colorTransitionController.BlockWithColor(c);
             button.interactable = false;
         }
     }

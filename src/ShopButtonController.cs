@@ -66,10 +66,9 @@ public class ShopButtonController : MonoBehaviour {
             buttonColorController.UpdateColorInstant();
         }
         else {
-            // Grey is applied instantly, before blocking, so the blocked controller does not
-            // swallow it.
-            buttonColorController.UpdateColor(c, 0f);
-            buttonColorController.blockColorChange = true;
+            // Grey goes straight to the Image, so the colour recorded for the enabled button is
+            // kept.
+            buttonColorController.BlockWithColor(c);
         }
     }
 }

@@ -86,10 +86,9 @@ public class WatchADButtonController : MonoBehaviour {
             ExtraCurrency.SetActive(true);
         }
         else {
-            // This uses the Inspector ColorDisabled rather than a scheme colour. It is applied
-            // instantly, before blocking, so the blocked controller does not drop it.
-            buttonColorController.UpdateColor(ColorDisabled, 0f);
-            buttonColorController.blockColorChange = true;
+            // This uses the Inspector ColorDisabled rather than a scheme colour. It goes straight
+            // to the Image, so the colour recorded for the enabled button is kept.
+            buttonColorController.BlockWithColor(ColorDisabled);
 
             ExtraCurrency.SetActive(false);
         }

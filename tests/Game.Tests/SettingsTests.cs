@@ -30,6 +30,34 @@ public class SettingsTests
 		Assert.Contains("SelectLevelShopButton SelectLevelAdsButton", Buttons(screens[6]));
 
 		Assert.Contains("LeaderboardButton(off", World.Play(World.NewData(World.PastTutorial), "screen", null, "--offline").Split("\n> ")[0]);
+
+		// Back online, a button shows its own colour again, not the grey it had while disabled.
+		World.GameScene(World.NewData(World.PastTutorial));
+		Host.RegisterScene("MenuScene", Scenes.Menu);
+		Host.LoadScene("MenuScene");
+		Host.Advance(3f);
+		Reconnect();
+		Assert.Equal(ColourOf("SoundButton"), ColourOf("RateButton"));
+		Host.LoadScene("GameScene");
+		Host.Advance(3f);
+		Reconnect();
+		string empty = ServicesFramework.GetInstance().GetUISchemeManager().currentScheme.EmptyBlockColorHex;
+		Assert.Equal(empty, ColourOf("SelectLevelShopButton"));
+		Assert.Equal(empty, ColourOf("SelectLevelAdsButton"));
+	}
+
+	static void Reconnect()
+	{
+		foreach (bool online in new[] { true, false, true })
+		{
+			Host.SetOnline(online);
+			Host.Step();
+		}
+	}
+
+	static string ColourOf(string button)
+	{
+		return ColorsModel.ColorToHex(Host.LiveObjects().First(g => g.name == button).GetComponent<UnityEngine.UI.Image>().color);
 	}
 
 	[Fact]
