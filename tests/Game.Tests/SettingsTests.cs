@@ -32,10 +32,7 @@ public class SettingsTests
 		Assert.Contains("LeaderboardButton(off", World.Play(World.NewData(World.PastTutorial), "screen", null, "--offline").Split("\n> ")[0]);
 
 		// Back online, a button shows its own colour again, not the grey it had while disabled.
-		World.GameScene(World.NewData(World.PastTutorial));
-		Host.RegisterScene("MenuScene", Scenes.Menu);
-		Host.LoadScene("MenuScene");
-		Host.Advance(3f);
+		World.MenuScene(World.NewData(World.PastTutorial));
 		Reconnect();
 		Assert.Equal(ColourOf("SoundButton"), ColourOf("RateButton"));
 		Host.LoadScene("GameScene");
@@ -55,9 +52,9 @@ public class SettingsTests
 		}
 	}
 
-	static string ColourOf(string button)
+	static string ColourOf(string name)
 	{
-		return ColorsModel.ColorToHex(Host.LiveObjects().First(g => g.name == button).GetComponent<UnityEngine.UI.Image>().color);
+		return ColorsModel.ColorToHex(Host.LiveObjects().First(g => g.name == name).GetComponent<UnityEngine.UI.Image>().color);
 	}
 
 	[Fact]
@@ -86,11 +83,7 @@ public class SettingsTests
 	[Fact]
 	public void SchemeColoursTheElementsAndFollowsAChange()
 	{
-		string data = World.NewData(World.PastTutorial);
-		World.GameScene(data);
-		Host.RegisterScene("MenuScene", Scenes.Menu);
-		Host.LoadScene("MenuScene");
-		Host.Advance(3f);
+		World.MenuScene(World.NewData(World.PastTutorial));
 		Assert.Equal("1E1E1E", ColorsModel.ColorToHex(Camera.main.backgroundColor));
 		Host.LoadScene("GameScene");
 		Host.Step();
@@ -102,7 +95,7 @@ public class SettingsTests
 		ServicesFramework.GetInstance().GetUISchemeManager().SetUIScheme(UISchemeType.LightScheme);
 		Assert.Equal("F2F2F2", ColorsModel.ColorToHex(Camera.main.backgroundColor));
 		Assert.Equal("DDDDDD", BlockResourcesController.GetInstance().GetDefaultGraphics().empty_block_color);
-		Assert.Equal("F2F2F2", ColorsModel.ColorToHex(Host.LiveObjects().First(g => g.name == "Background").GetComponent<UnityEngine.UI.Image>().color));
+		Assert.Equal("F2F2F2", ColourOf("Background"));
 	}
 
 	[Fact]

@@ -46,6 +46,15 @@ public static class World
 		Host.LoadScene("GameScene");
 	}
 
+	// The player's menu scene, loaded in this process after the game scene, three seconds in.
+	public static void MenuScene(string data)
+	{
+		GameScene(data);
+		Host.RegisterScene("MenuScene", Scenes.Menu);
+		Host.LoadScene("MenuScene");
+		Host.Advance(3f);
+	}
+
 	// The game's static events start empty, as in a new process: listeners left by an earlier
 	// test's objects would answer again.
 	static void ForgetListeners()
