@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 3 to 7: classic, continue, pause, time trial and challenges, driven through the player.
+/// Classic, continue, pause, time trial and challenges, driven through the player.
 /// </summary>
 public class GameTests
 {

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 and 2: the start, the menu and the tutorial, driven through the player.
+/// The start, the menu and the tutorial, driven through the player.
 /// </summary>
 public class MenuAndTutorialTests
 {

@@ -7,7 +7,7 @@ using UnityEngineHost;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on, through the game's own classes in the player's game scene.
+/// The game's rules, through the game's own classes in the player's game scene.
 /// </summary>
 public class RulesTests
 {

@@ -5,7 +5,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 /// <summary>
-/// Jobs 8 to 11: currency and the daily reward, ads, leaderboards and achievements, each reaching
+/// Currency and the daily reward, ads, leaderboards and achievements, each reaching
 /// its stand-in, driven through the player.
 /// </summary>
 public class ServicesTests

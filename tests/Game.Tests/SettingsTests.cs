@@ -7,7 +7,7 @@ using UnityEngineHost;
 using Xunit;
 
 /// <summary>
-/// Jobs 12 to 17: the network, sharing and links, settings and schemes, input, slow motion and
+/// The network, sharing and links, settings and schemes, input, slow motion and
 /// the editor tools.
 /// </summary>
 public class SettingsTests
