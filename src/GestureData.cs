@@ -24,14 +24,14 @@ public class GestureData : IUserInputData
         this.target2D = touches[0].target2D;
         this.target3D = touches[0].target3D;
 
-        this.id = (int)UnityEngine.Random.Range(0, 10000);
+        this.id = UnityEngine.Random.Range(0, 10000);
 
         this.time = Time.time;
 	}
 
 
     public GestureData() {
-        this.id = (int)UnityEngine.Random.Range(0, 10000);
+        this.id = UnityEngine.Random.Range(0, 10000);
 
         this.time = Time.time;
     }

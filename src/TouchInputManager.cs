@@ -50,7 +50,7 @@ public class TouchInputManager : UserInputManager {
 				UpdateTouchData(inputData);
 
 				if (CompareTargets(previousTouch, inputData)) {
-					float t = (float)inputData.time - (float)previousTouch.time;
+					float t = inputData.time - previousTouch.time;
 					if (t < TAP_THRESHOLD) {
 						inputData.type = "TOUCH_TAP";
 						UpdateTouchData(inputData);
