@@ -85,7 +85,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.x = Easing.EaseInQuad (startingScale.x, finalAnimateScale.x, elapsedTime);
 			newScale.y = Easing.EaseInQuad (startingScale.y, finalAnimateScale.y, elapsedTime);
 			backgroundSprite.transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / SLIDE_INPUT_DELAY;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_PREPARE_LEVEL_UP;
 			yield return null;
 		}
 		backgroundSprite.transform.localScale = finalAnimateScale;
@@ -108,7 +108,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.x = Easing.EaseOutSine (startingScale.x, finalScale.x, elapsedTime);
 			newScale.y = Easing.EaseOutSine (startingScale.y, finalScale.y, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / SLIDE_INPUT_DELAY;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_HEAVY_SHAKE;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -122,7 +122,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.x = Easing.EaseInSine (startingScale.x, finalScale.x, elapsedTime);
 			newScale.y = Easing.EaseInSine (startingScale.y, finalScale.y, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / SLIDE_INPUT_DELAY;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_HEAVY_SHAKE;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -145,7 +145,7 @@ public class BlockElementController : MonoBehaviour
 			newPos.x = Easing.EaseOutSine (startingPos.x, finalPos.x, elapsedTime);
 			newPos.y = Easing.EaseOutSine (startingPos.y, finalPos.y, elapsedTime);
 			transform.localPosition = newPos;
-			elapsedTime += Time.deltaTime / MINIMUM_INPUT_DISTANCE_FOR_SLIDE;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_AFTER_SLIDE_MOVE;
 			yield return null;
 		}
 		transform.localPosition = finalPos;
@@ -155,9 +155,9 @@ public class BlockElementController : MonoBehaviour
 	public void AnimateInPipelineCreate(Vector3 scale, bool initialBlock){
 		newAnimateScale = scale;
 
-		animateDuration = 0.2f;
+		animateDuration = AnimationsDurationsModel.PIPELINE_MOVE_BLOCK;
 		if (initialBlock) {
-			animateDuration = 0.05f;
+			animateDuration = AnimationsDurationsModel.PIPELINE_MOVE_INITIAL_BLOCK;
 		}
 
 		StopCoroutine ("AnimateInPipelineCreateCoroutine");
@@ -206,7 +206,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.z = Easing.EaseOutSine (startingScale.z, finalAnimateScale.z, elapsedTime);
 			transform.localPosition = newPos;
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / 0.2f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.PIPELINE_MOVE_BLOCK;
 			yield return null;
 		}
 		transform.localPosition = finalAnimatePos;
@@ -230,7 +230,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.x = Easing.EaseOutSine (startingScale.x, finalScale.x, elapsedTime);
 			newScale.y = Easing.EaseOutSine (startingScale.y, finalScale.y, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / SLIDE_INPUT_DELAY;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_IN_PIPELINE_INPUT_DOWN;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -255,7 +255,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.x = Easing.EaseInSine (startingScale.x, finalScale.x, elapsedTime);
 			newScale.y = Easing.EaseInSine (startingScale.y, finalScale.y, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / 0.2f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_IN_PIPELINE_INPUT_UP;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -268,7 +268,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.x = Easing.EaseInSine (startingScale.x, finalScale.x, elapsedTime);
 			newScale.y = Easing.EaseInSine (startingScale.y, finalScale.y, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / 0.2f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_IN_PIPELINE_INPUT_UP;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -281,7 +281,6 @@ public class BlockElementController : MonoBehaviour
 	}
 	public IEnumerator AnimateInPipeLineAtGrabCoroutine()
 	{
-		float fillingAnimationDuration = 0.1f;
 		Vector3 startingScale = transform.localScale;
 		Vector3 finalScale = new Vector3(0.1f,0.1f,0.1f);
 		initialBlockAnimatedScale = startingScale;
@@ -292,7 +291,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.y = Easing.EaseOutSine (startingScale.y, finalScale.y, elapsedTime);
 			newScale.z = Easing.EaseOutSine (startingScale.z, finalScale.z, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / fillingAnimationDuration;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.PIPELINE_BLOCK_GRAB;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -309,8 +308,8 @@ public class BlockElementController : MonoBehaviour
 	{
 		Vector3 startingScale = transform.localScale;
 		Vector3 finalScale = startingScale;
-		finalScale.x = finalScale.x * MINIMUM_INPUT_DISTANCE_FOR_DENY_ANIMATION;
-		finalScale.y = finalScale.y * MINIMUM_INPUT_DISTANCE_FOR_DENY_ANIMATION;
+		finalScale.x = finalScale.x * 0.8f;
+		finalScale.y = finalScale.y * 0.8f;
 		float elapsedTime = 0;
 		while (elapsedTime <= 1) {
 			Vector3 newScale = startingScale;
@@ -318,7 +317,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.y = Easing.EaseInSine (startingScale.y, finalScale.y, elapsedTime);
 			newScale.z = Easing.EaseInSine (startingScale.z, finalScale.z, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / 0.05f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_INPUT_DOWN;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -346,7 +345,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.x = Easing.EaseInSine (startingScale.x, finalScale.x, elapsedTime);
 			newScale.y = Easing.EaseInSine (startingScale.y, finalScale.y, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / 0.2f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_INPUT_UP;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -360,7 +359,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.x = Easing.EaseInSine (startingScale.x, finalScale.x, elapsedTime);
 			newScale.y = Easing.EaseInSine (startingScale.y, finalScale.y, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / 0.2f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_INPUT_UP;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -381,7 +380,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.y = Easing.EaseOutSine (startingScale.y, finalScale.y, elapsedTime);
 			newScale.z = Easing.EaseOutSine (startingScale.z, finalScale.z, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / 0.2f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_CREATE;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -401,7 +400,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.y = Easing.EaseInQuad (startingScale.y, finalScale.y, elapsedTime);
 			newScale.z = Easing.EaseInQuad (startingScale.z, finalScale.z, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / SLIDE_INPUT_DELAY;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_DESTROY_GAME_OVER;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -424,7 +423,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.y = Easing.EaseOutSine (startingScale.y, finalScale.y, elapsedTime);
 			newScale.z = Easing.EaseOutSine (startingScale.z, finalScale.z, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / SLIDE_INPUT_DELAY;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_FILL_UP;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -459,7 +458,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.x = Easing.EaseOutSine (startingScale.x, finalScale.x, elapsedTime);
 			newScale.y = Easing.EaseOutSine (startingScale.y, finalScale.y, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / SLIDE_INPUT_DELAY;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_LEVEL_UP;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -475,7 +474,7 @@ public class BlockElementController : MonoBehaviour
 			newScale.y = Easing.EaseInSine (startingScale.y, finalScale.y, elapsedTime);
 			newScale.z = Easing.EaseInSine (startingScale.z, finalScale.z, elapsedTime);
 			transform.localScale = newScale;
-			elapsedTime += Time.deltaTime / SLIDE_INPUT_DELAY;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCK_LEVEL_UP;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -486,10 +485,10 @@ public class BlockElementController : MonoBehaviour
 		StartCoroutine ("AnimateAtEraseCoroutine");
 	}
 	public IEnumerator AnimateAtEraseCoroutine(){
-		yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (SLIDE_INPUT_DELAY);
-		yield return AnimationsDurationsModel.GetWaitForSecondsFromValue(SLIDE_INPUT_DELAY);
+		yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (0.1f);
+		yield return AnimationsDurationsModel.GetWaitForSecondsFromValue(0.1f);
 		PlayOnEraseEffect ();
-		float eraseAnimationDuration = SLIDE_INPUT_DELAY;
+		float eraseAnimationDuration = AnimationsDurationsModel.BLOCK_ERASE;
 		float animateEffectAmount = 1 - 0.05f * onEraseCombo;
 		Vector3 startingScale = transform.localScale;
         Vector3 finalScale = initialBlockAnimatedScale * animateEffectAmount;
@@ -505,7 +504,7 @@ public class BlockElementController : MonoBehaviour
 		}
 		transform.localScale = finalScale;
 
-		eraseAnimationDuration = SLIDE_INPUT_DELAY;
+		eraseAnimationDuration = AnimationsDurationsModel.BLOCK_ERASE;
 		startingScale = transform.localScale;
 		animateEffectAmount = 1 + 0.02f*onEraseCombo;
 		if (animateEffectAmount > 1.1f) {
@@ -544,7 +543,7 @@ public class BlockElementController : MonoBehaviour
 		StartCoroutine ("AnimateAtEraseGameOverCoroutine");
 	}
 	public IEnumerator AnimateAtEraseGameOverCoroutine(){
-		float animationDuration = SLIDE_INPUT_DELAY;
+		float animationDuration = AnimationsDurationsModel.BLOCK_ERASE_GAME_OVER;
 		float elapsedTime = 0;
 		Vector3 startingScale = transform.localScale;
 		Vector3 finalScale = new Vector3(initialBlockAnimatedScale.x * 1.1f, initialBlockAnimatedScale.y * 1.1f, startingScale.z);
@@ -559,7 +558,7 @@ public class BlockElementController : MonoBehaviour
 		}
 		transform.localScale = finalScale;
 
-		animationDuration = SLIDE_INPUT_DELAY;
+		animationDuration = AnimationsDurationsModel.BLOCK_ERASE_GAME_OVER;
 		startingScale = transform.localScale;
 		finalScale = new Vector3(0,0,startingScale.z);
 		elapsedTime = 0;
@@ -677,7 +676,7 @@ public class BlockElementController : MonoBehaviour
 			pipeLineData.position = data.position;
 			SetData (pipeLineData);
 			ActionManager.OnBlockFill (true);
-			yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (MINIMUM_INPUT_DISTANCE_FOR_SLIDE);
+			yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (AnimationsDurationsModel.INITIAL_BLOCK_FILL);
 			GameBoardController.GetInstance ().CheckBoard (false, true, true);
 			break;
 		case BlockType.HEAVY:
@@ -686,7 +685,7 @@ public class BlockElementController : MonoBehaviour
 			pipeLineData.position = data.position;
 			SetData (pipeLineData);
 			ActionManager.OnBlockFill (true);
-			yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (MINIMUM_INPUT_DISTANCE_FOR_SLIDE);
+			yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (AnimationsDurationsModel.INITIAL_BLOCK_FILL);
 			GameBoardController.GetInstance ().CheckBoard (false, true, true);
 			break;
 		}
@@ -783,7 +782,7 @@ public class BlockElementController : MonoBehaviour
 		}
 
 		AnimateAtLevelUp ();
-		yield return new WaitForSeconds (SLIDE_INPUT_DELAY);
+		yield return new WaitForSeconds (AnimationsDurationsModel.BLOCK_LEVEL_UP);
 
 		ActionManager.OnBlockLevelUp (rawNeighbours.Count);
 		GameBoardController.GetInstance ().CheckBoard ();
@@ -940,9 +939,9 @@ public class BlockElementController : MonoBehaviour
 				isTransitioning = true;
 
 				SetLinksBasedOnPosition ();
-				yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (SLIDE_INPUT_DELAY);
+				yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (AnimationsDurationsModel.LINK_WAIT);
 				PlayAnimation ("Active-Passive");
-				transitionDuration = SLIDE_INPUT_DELAY;
+				transitionDuration = AnimationsDurationsModel.BLOCK_ACTIVE_TO_PASSIVE;
 
 				backgroundColor = previousData.GetUnityColor ();
 				textColor = Color.black;
@@ -962,7 +961,7 @@ public class BlockElementController : MonoBehaviour
 				StopCoroutine ("Transition");
 				yield return StartCoroutine (Transition ());
 
-				transitionDuration = SLIDE_INPUT_DELAY;
+				transitionDuration = 0.1f;
 				backgroundColor = ColorsModel.HexToColor(blockGraphics.empty_block_color);
 				textColor.a = 0;
 				finalTextPos.y = blockGraphics.passive_text_pos;
@@ -1025,7 +1024,7 @@ public class BlockElementController : MonoBehaviour
 				isTransitioning = true;
 				levelText.text = data.GetLevelRichText ();
 
-				transitionDuration = SLIDE_INPUT_DELAY;
+				transitionDuration = 0.1f;
 				StopCoroutine ("Transition");
 				yield return StartCoroutine (Transition ());
 				isTransitioning = false;
@@ -1035,9 +1034,9 @@ public class BlockElementController : MonoBehaviour
 
 				levelText.text = data.GetLevelRichText ();
 				SetLinksBasedOnPosition ();
-				yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (SLIDE_INPUT_DELAY);
+				yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (AnimationsDurationsModel.LINK_WAIT);
 				PlayAnimation ("Active-Passive");
-				transitionDuration = SLIDE_INPUT_DELAY;
+				transitionDuration = AnimationsDurationsModel.BLOCK_ACTIVE_TO_PASSIVE;
 				AnimatorExecutive.AnimateScale (backdropSprite.gameObject, new Vector3 (1.0f, 1.0f, 1.0f), transitionDuration, Ease.EaseOutSine);
 				StopCoroutine ("Transition");
 				yield return StartCoroutine (Transition ());
@@ -1046,7 +1045,7 @@ public class BlockElementController : MonoBehaviour
 				isTransitioning = true;
 				levelText.text = data.GetLevelRichText ();
 
-				transitionDuration = SLIDE_INPUT_DELAY;
+				transitionDuration = 0.1f;
 				StopCoroutine ("Transition");
 				yield return StartCoroutine (Transition ());
 				isTransitioning = false;
@@ -1073,7 +1072,7 @@ public class BlockElementController : MonoBehaviour
 				levelText.text = data.GetLevelRichText ();
 				PlayAnimation ("Passive-Active");
 
-				transitionDuration = SLIDE_INPUT_DELAY;
+				transitionDuration = AnimationsDurationsModel.BLOCK_PASSIVE_TO_ACTIVE;
 
 				Color32 backdropSpriteColor = ColorsModel.HexToColor (BlockResourcesController.GetInstance().GetDefaultGraphics().empty_block_color);
 				backdropSprite.color = backdropSpriteColor;
@@ -1081,15 +1080,15 @@ public class BlockElementController : MonoBehaviour
 				StopCoroutine ("Transition");
 				yield return StartCoroutine (Transition ());
 				SetLinksBasedOnPosition ();
-				yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (SLIDE_INPUT_DELAY);
+				yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (AnimationsDurationsModel.LINK_WAIT);
 				isTransitioning = false;
 			} else if (previousState == BlockElementState.ACTIVE) {
 				isTransitioning = true;
-				yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (SLIDE_INPUT_DELAY);
+				yield return AnimationsDurationsModel.GetWaitForSecondsFromValue (0.1f);
 				levelText.text = data.GetLevelRichText ();
 				
 				SetLinksBasedOnPosition ();				
-				transitionDuration = SLIDE_INPUT_DELAY;
+				transitionDuration = 0.1f;
 				StopCoroutine ("Transition");
 				yield return StartCoroutine ("Transition");
 				isTransitioning = false;
