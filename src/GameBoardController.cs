@@ -101,7 +101,7 @@ public class GameBoardController : MonoBehaviour
 				realPosDict[boardPos] = localPos;
 				realPosList.Add(localPos);
 
-				yield return AnimationsDurationsModel.GetWaitForSecondsFromValue(PADDING);
+				yield return AnimationsDurationsModel.GetWaitForSecondsFromValue(AnimationsDurationsModel.BLOCK_EMPTY_CREATE);
 			}
 		}
 		yield break;
@@ -118,7 +118,7 @@ public class GameBoardController : MonoBehaviour
 		yield return StartCoroutine(PopulateBoardWithEmptyBlocksCoroutine());
 		yield return AnimationsDurationsModel.GetWaitForSecondsFromValue(0.2f);
 
-		int initialElementsCount = (columns * rows * 50) / 100;
+		int initialElementsCount = (columns * rows * BlockGenerationModel.INITIAL_ELEMENTS_PERCENTAGE_TO_FILL) / 100;
 		List<int> indexesUsed = new List<int>();
 
 		int elementsSpawned = 0;
@@ -174,7 +174,7 @@ public class GameBoardController : MonoBehaviour
 			{
 				StartCoroutine(elementsDict[newData.position].FillBlockFromSavedData(newData));
 
-				yield return AnimationsDurationsModel.GetWaitForSecondsFromValue(0.1f);
+				yield return AnimationsDurationsModel.GetWaitForSecondsFromValue(AnimationsDurationsModel.SAVED_BLOCKS_FILL);
 
 				CheckBoard(false, true, false);
 			}
@@ -187,7 +187,7 @@ public class GameBoardController : MonoBehaviour
 
 	protected BlockElementController CreateEmptyElement(Vector2 boardPos, bool exterior)
 	{
-		GameObject newPiece = GameObject.Instantiate(Resources.Load("Prefabs/Chromatique/BlockElement")) as GameObject;
+		GameObject newPiece = GameObject.Instantiate(Resources.Load(PrefabsModel.BlockElement)) as GameObject;
 		newPiece.transform.SetParent(this.transform);
 
 		BlockElementController newPieceController = newPiece.GetComponent<BlockElementController>();
@@ -595,7 +595,7 @@ public class GameBoardController : MonoBehaviour
 			gameOverlay.transform.localScale = newScale;
 			gameBoardBorder.transform.localScale = newScale * 1.005f;
 
-			elapsedTime += Time.deltaTime / 0.4f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.GAMEBOARD_HIDE;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -637,7 +637,7 @@ public class GameBoardController : MonoBehaviour
 			gameOverlay.transform.localScale = newScale;
 			gameBoardBorder.transform.localScale = newScale * 1.005f;
 
-			elapsedTime += Time.deltaTime / 0.4f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.GAMEBOARD_SHOW;
 			yield return null;
 		}
 		transform.localScale = finalScale;
@@ -1312,7 +1312,7 @@ public class GameBoardController : MonoBehaviour
 			{
 				PlayEndSlideSound();
 			}
-			yield return AnimationsDurationsModel.GetWaitForSecondsFromValue(0.15f);
+			yield return AnimationsDurationsModel.GetWaitForSecondsFromValue(AnimationsDurationsModel.BLOCK_AFTER_SLIDE_MOVE);
 
 			for (int i = 0; i < elementsList.Count; i++)
 			{
