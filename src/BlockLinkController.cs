@@ -99,7 +99,7 @@ public class BlockLinkController : MonoBehaviour
 			newPos.x = Easing.EaseInSine(startingPos.x, finalPos.x, elapsedTime);
 			newPos.y = Easing.EaseInSine(startingPos.y, finalPos.y, elapsedTime);
 			transform.localPosition = newPos;
-			elapsedTime += Time.deltaTime / 0.1f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.LINK_HIDE;
 			yield return null;
 		}
 
@@ -181,7 +181,7 @@ public class BlockLinkController : MonoBehaviour
 			newPos.x = Easing.EaseOutSine(startingPos.x, finalPos.x, elapsedTime);
 			newPos.y = Easing.EaseOutSine(startingPos.y, finalPos.y, elapsedTime);
 			transform.localPosition = newPos;
-			elapsedTime += Time.deltaTime / 0.1f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.LINK_SHOW;
 			yield return null;
 		}
 

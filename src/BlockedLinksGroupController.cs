@@ -148,7 +148,7 @@ public class BlockedLinksGroupController : MonoBehaviour
 			Color newColor = Color.Lerp(startingColor, finalColor, elapsedTime);
 			target.GetComponent<SpriteRenderer>().color = newColor;
 
-			elapsedTime += Time.deltaTime / 0.2f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.BLOCKED_LINK_SHOW;
 			yield return null;
 		}
 

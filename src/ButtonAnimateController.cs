@@ -42,7 +42,7 @@ public class ButtonAnimateController : MonoBehaviour {
             newScale.y = Easing.EaseInSine(startingScale.y, finalScale.y, elapsedTime);
             newScale.z = Easing.EaseInSine(startingScale.z, finalScale.z, elapsedTime);
             transform.localScale = newScale;
-            elapsedTime += Time.deltaTime / 0.2f;
+            elapsedTime += Time.deltaTime / AnimationsDurationsModel.BUTTON_SHOW_HIDE;
             yield return null;
         }
         transform.localScale = finalScale;
@@ -72,7 +72,7 @@ public class ButtonAnimateController : MonoBehaviour {
             newScale.y = Easing.EaseOutSine(startingScale.y, finalScale.y, elapsedTime);
             newScale.z = Easing.EaseOutSine(startingScale.z, finalScale.z, elapsedTime);
             transform.localScale = newScale;
-            elapsedTime += Time.deltaTime / 0.2f;
+            elapsedTime += Time.deltaTime / AnimationsDurationsModel.BUTTON_SHOW_HIDE;
             yield return null;
         }
         transform.localScale = finalScale;

@@ -235,8 +235,8 @@ public class GameManager : MonoBehaviour
 		}
 		else if (GameModel.gameModeData.mode == GameMode.CHALLENGE)
 		{
-			AnimatorExecutive.AnimateScale(RestartButton, new Vector3(1f, 1f, 1f), 0.2f, Ease.EaseOutSine);
-			AnimatorExecutive.AnimateScale(PauseButton, new Vector3(1f, 1f, 1f), 0.2f, Ease.EaseOutSine);
+			AnimatorExecutive.AnimateScale(RestartButton, new Vector3(1f, 1f, 1f), AnimationsDurationsModel.BUTTON_SHOW, Ease.EaseOutSine);
+			AnimatorExecutive.AnimateScale(PauseButton, new Vector3(1f, 1f, 1f), AnimationsDurationsModel.BUTTON_SHOW, Ease.EaseOutSine);
 
 			yield return AnimationsDurationsModel.GetWaitForSecondsFromValue(0.2f);
 
@@ -302,8 +302,8 @@ public class GameManager : MonoBehaviour
 			ScoreTextController.GetInstance().DisableText();
 			ChallengeHolderController.GetInstance().DisableHolder();
 			
-			AnimatorExecutive.AnimateScale(RestartButton, new Vector3(1f, 1f, 1f), 0.2f, Ease.EaseOutSine);
-			AnimatorExecutive.AnimateScale(PauseButton, new Vector3(1f, 1f, 1f), 0.2f, Ease.EaseOutSine);
+			AnimatorExecutive.AnimateScale(RestartButton, new Vector3(1f, 1f, 1f), AnimationsDurationsModel.BUTTON_SHOW, Ease.EaseOutSine);
+			AnimatorExecutive.AnimateScale(PauseButton, new Vector3(1f, 1f, 1f), AnimationsDurationsModel.BUTTON_SHOW, Ease.EaseOutSine);
 
 			TutorialSequence tutorialSeq = gameObject.AddComponent<TutorialSequence>();
 			tutorialSeq.StartTutorial();

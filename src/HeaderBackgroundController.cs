@@ -72,7 +72,7 @@ public class HeaderBackgroundController : MonoBehaviour {
 			
 			transform.localScale = newScale;
 			
-			elapsedTime += Time.deltaTime / 0.30f;
+			elapsedTime += Time.deltaTime / AnimationsDurationsModel.HEADER_BACKGROUND_SHOW;
 			yield return null;
 		}
 		transform.localScale = finalScale;

@@ -51,7 +51,7 @@ public class PageIndicatorController : MonoBehaviour {
         Color startingColor = GetComponent<Image>().color;
 
         if (animationDuration == -1) {
-            animationDuration = 0.2f;
+            animationDuration = AnimationsDurationsModel.PAGE_INDICATOR_COLOR_CHANGE;
         }
 
         while (elapsedTime <= 1) {
@@ -76,7 +76,7 @@ public class PageIndicatorController : MonoBehaviour {
         Vector3 finalAnimateScale = activeScale;
 
         if (animationDuration == -1) {
-            animationDuration = 0.2f;
+            animationDuration = AnimationsDurationsModel.PAGE_INDICATOR_COLOR_CHANGE;
         }
 
         while (elapsedTime <= 1) {
@@ -127,7 +127,7 @@ public class PageIndicatorController : MonoBehaviour {
         Vector3 finalAnimateScale = passiveScale;
 
         if (animationDuration == -1) {
-            animationDuration = 0.2f;
+            animationDuration = AnimationsDurationsModel.PAGE_INDICATOR_COLOR_CHANGE;
         }
 
         while (elapsedTime <= 1) {

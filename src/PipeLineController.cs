@@ -36,7 +36,7 @@ public class PipeLineController : MonoBehaviour
 
 	public void Show()
 	{
-		AnimatorExecutive.AnimateScale(this, gameObject, visibleScale, 0.3f, Ease.EaseOutSine);
+		AnimatorExecutive.AnimateScale(this, gameObject, visibleScale, AnimationsDurationsModel.PIPELINE_SHOW, Ease.EaseOutSine);
 	}
 
 	public void Hide()

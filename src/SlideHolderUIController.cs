@@ -87,7 +87,7 @@ public class SlideHolderUIController : MonoBehaviour{
 			
 			GameUIManager.GetInstance().CalculateSlideHolder();
 
-			elapsed_time 						+= Time.deltaTime / 0.2f;
+			elapsed_time 						+= Time.deltaTime / AnimationsDurationsModel.SLIDE_CHARGER_SHOW;
 			yield return null;
 		}
 		Container.transform.localScale 			= final_scale;
@@ -153,7 +153,7 @@ public class SlideHolderUIController : MonoBehaviour{
 			newScale.y							= Easing.EaseOutSine(starting_scale.y, final_scale.y, elapsed_time);
 			newScale.z							= Easing.EaseOutSine(starting_scale.z, final_scale.z, elapsed_time);
 			ComboBox.transform.localScale		= newScale;
-			elapsed_time 						+= Time.deltaTime / 0.1f;
+			elapsed_time 						+= Time.deltaTime / AnimationsDurationsModel.SLIDE_COMBO_BOX_SHOW;
 			yield return null;
 		}
 		ComboBox.transform.localScale 			= final_scale;
@@ -220,7 +220,7 @@ public class SlideHolderUIController : MonoBehaviour{
 			
 			GameUIManager.GetInstance().CalculateSlideHolder();
 
-			elapsed_time 						+= Time.deltaTime / 0.3f;
+			elapsed_time 						+= Time.deltaTime / AnimationsDurationsModel.SLIDE_HOLDER_SHOW;
 			yield return null;
 		}
 
@@ -343,9 +343,9 @@ public class SlideHolderUIController : MonoBehaviour{
 		
 		Color 									startingBackColor					= ChargerImage.color;
 		
-		while (elapsed_time < 0.2f){
+		while (elapsed_time < AnimationsDurationsModel.SLIDE_CHARGER_COLOR){
 			if (ChargerImage.color != transitionChargerColor){
-				Color 							newColor							= Color.Lerp(startingBackColor, transitionChargerColor, elapsed_time / 0.2f);
+				Color 							newColor							= Color.Lerp(startingBackColor, transitionChargerColor, elapsed_time / AnimationsDurationsModel.SLIDE_CHARGER_COLOR);
 				ChargerImage.color 				= newColor;
 			}
 			elapsed_time 						+= Time.deltaTime;
@@ -378,7 +378,7 @@ public class SlideHolderUIController : MonoBehaviour{
 			Vector3 							newScale 							= starting_scale;
 			newScale.x								= Easing.EaseOutSine(starting_scale.x, final_scale.x, elapsed_time);
 			GetComponent<RectTransform>().localScale = newScale;
-			elapsed_time 							+= Time.deltaTime / 0.15f;
+			elapsed_time 							+= Time.deltaTime / AnimationsDurationsModel.SLIDE_CHARGER_DENY;
 			yield return null;
 		}
 		GetComponent<RectTransform>().localScale = final_scale;
@@ -393,7 +393,7 @@ public class SlideHolderUIController : MonoBehaviour{
 			newScale.x								= Easing.EaseInSine(starting_scale.x, final_scale.x, elapsed_time);
 			newScale.y								= Easing.EaseInSine(starting_scale.y, final_scale.y, elapsed_time);
 			GetComponent<RectTransform>().localScale = newScale;
-			elapsed_time 							+= Time.deltaTime / 0.15f;
+			elapsed_time 							+= Time.deltaTime / AnimationsDurationsModel.SLIDE_CHARGER_DENY;
 			yield return null;
 		}
 		GetComponent<RectTransform>().localScale = final_scale;
