@@ -188,15 +188,15 @@ public class BlockGenerationModel {
 
 		switch (blockType) {
 			case BlockType.STANDARD:
-				List<BlockData> dataos = GameBoardController.GetInstance().GetBoardDataList();
+				List<BlockData> boardData = GameBoardController.GetInstance().GetBoardDataList();
 				List<BlockData> potentialLevels = new List<BlockData>();
-				foreach(BlockData dataoo in dataos) {
-					if (dataoo.level == 0) {
+				foreach(BlockData blockData in boardData) {
+					if (blockData.level == 0) {
 						continue;
 					}
 
-					if (dataoo.level < minRange && GameBoardController.GetInstance().GetBlockElementFromPosition(dataoo.position).state == BlockElementState.PASSIVE) {
-						potentialLevels.Add(dataoo);
+					if (blockData.level < minRange && GameBoardController.GetInstance().GetBlockElementFromPosition(blockData.position).state == BlockElementState.PASSIVE) {
+						potentialLevels.Add(blockData);
 					}
 				}
 
@@ -213,8 +213,8 @@ public class BlockGenerationModel {
 				List<int> obstacleLevels = new List<int>();
 				bool hasFreeSpot = false;
 
-				foreach (BlockData dataoo in obstacleBlocks) {
-					obstacleLevels.Add(dataoo.level);
+				foreach (BlockData blockData in obstacleBlocks) {
+					obstacleLevels.Add(blockData.level);
 				}
 
 				for (int i = minRange; i <= maxRange; i++) {
