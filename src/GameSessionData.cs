@@ -11,7 +11,7 @@ public class GameSessionData {
     public int gameModeValue;
 
 	public int score;
-	public int level = 5;
+	public int level = BlockGenerationModel.STARTING_LEVEL;
     public float slideCharge;
 	public int blocksPlaced;
 	public int slidesUsed;
@@ -139,7 +139,7 @@ public class GameSessionData {
         gameId = UnityEngine.Random.Range(100000, 999999);
 		blocksPlaced = 0;
 		score = 0;
-		level = 5;
+		level = BlockGenerationModel.STARTING_LEVEL;
 		blocksPlaced = 0;
 		slidesUsed = 0;
 		leveledUpCount = 0;
