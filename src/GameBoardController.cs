@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 public class GameBoardController : MonoBehaviour
 {
-	protected const float PADDING = 0.02f;
 	protected const float MAX_SCREEN_ASPECT = 0.7f;
 
 	protected static GameBoardController instance;
